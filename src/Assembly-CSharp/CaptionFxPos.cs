@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CaptionFxPos : MonoBehaviour {
+
+	public Vector2[] positions;
+
+}

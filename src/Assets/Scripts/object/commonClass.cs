@@ -1,0 +1,7 @@
+public class commonClass
+{
+    public class stringXml
+    {
+        public string str;
+    }
+}

@@ -82,7 +82,7 @@ public class BaseManager : MonoBehaviour
 		Singleton<baseObj>.Instance.fadeImg.color = Color.black;
     }
 
-    public static void ActiveBanner( bool active ) {
+    public static void ActiveBanner( bool active = true ) {
         if (Singleton<baseObj>.Instance != null && Singleton<baseObj>.Instance.bannerObj.activeSelf != active) {
             Singleton<baseObj>.Instance.bannerObj.SetActive(active);
         }

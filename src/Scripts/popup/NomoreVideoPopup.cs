@@ -1,0 +1,4 @@
+// "No more videos" notice (prefab popup/nomorevideopopup).
+public class NomoreVideoPopup : mLayer
+{
+}

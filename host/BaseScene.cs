@@ -12,6 +12,7 @@ public static partial class BaseScene
 		popups.SceneUIRoot = null;
 		popups.popupPool = Popups.Build(popups.UIroot);
 		global::Build.Comp<GoldManager>("GoldManager", root.transform);
+		global::Build.Comp<CouponID>("CouponID", root.transform);
 		Ads(root.transform);
 		global::Build.Comp<BaseManager>("BaseManager", root.transform);
 		root.SetActive(true);

@@ -86,10 +86,17 @@ public static class Build
 		return c;
 	}
 
-	// The inspector's Button → method link.
-	public static void OnClick(UnityEngine.UI.Button button, UnityEngine.Events.UnityAction action)
+	// A button on go (or a new child named name) whose onClick the inspector links to action.
+	public static UnityEngine.UI.Button Button(GameObject go, UnityEngine.Events.UnityAction action)
 	{
+		var button = go.GetComponent<UnityEngine.UI.Button>() ?? go.AddComponent<UnityEngine.UI.Button>();
 		button.onClick.AddListener(action);
+		return button;
+	}
+
+	public static UnityEngine.UI.Button Button(string name, Transform parent, UnityEngine.Events.UnityAction action)
+	{
+		return Button(Obj(name, parent), action);
 	}
 
 	public static Animator Anim(Animator anim, params string[] clips)

@@ -16,10 +16,31 @@ public static class GameHost
 	public static void Start()
 	{
 		Engine.Reset();
+		FreshStatics();
 		PlayerPrefs.Reload();
 		Engine.SceneBuilder = Scenes.Build;
 		BaseScene.Build();
 		Settle();
+	}
+
+	// As in a new process, the game's static fields start from their initial values again: the values they held
+	// before the first start (.NET runs a type initializer only once, so they are kept and put back).
+	static Dictionary<FieldInfo, object> initialStatics;
+
+	static void FreshStatics()
+	{
+		if (initialStatics != null)
+		{
+			foreach (var s in initialStatics) s.Key.SetValue(null, s.Value);
+			return;
+		}
+		initialStatics = new Dictionary<FieldInfo, object>();
+		foreach (Type t in typeof(DataTable).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters || t.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute))) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = f.GetValue(null);
+		}
 	}
 
 	// Runs frames until no scene change is under way and input is free again (at most 10 s of game time).
@@ -93,10 +114,11 @@ public static class GameHost
 			if (v is Button b) { Press(b); return null; }
 			if (v is Toggle tg) { tg.isOn = !tg.isOn; return null; }
 			if (v is InputField input2 && typed != null) { Enter(input2, typed); return null; }
+			args = args ?? new string[0];
 			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static)
-				.FirstOrDefault(x => x.Name == member && x.GetParameters().Length == (args ?? new string[0]).Length);
+				.FirstOrDefault(x => x.Name == member && x.GetParameters().Length >= args.Length && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
 			if (m == null) continue;
-			object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+			object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
 			try { return m.Invoke(m.IsStatic ? null : c, values); }
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); return null; }
 		}
@@ -152,6 +174,9 @@ public static class GameHost
 			sb.AppendLine("== layer: " + layer.name + " (" + layer.GetType().Name + ")");
 			Texts(sb, layer.gameObject, null);
 		}
+		var ads = new StringBuilder();
+		foreach (BC21ADLib ad in UnityEngine.Object.FindObjectsOfType<BC21ADLib>()) Texts(ads, ad.gameObject, null);
+		if (ads.Length > 0) sb.Append("== ads\n").Append(ads);
 		return sb.ToString();
 	}
 
@@ -162,8 +187,10 @@ public static class GameHost
 		{
 			if (skip != null && c.GetComponentInParent<mLayer>() != null && skip.Contains(c.GetComponentInParent<mLayer>())) continue;
 			if (c is Text t && !string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " / "));
+			if (c is RawImage r && r.texture != null) sb.AppendLine("  " + r.name + ": image " + r.texture.width + "x" + r.texture.height);
 			if (c is InputField i) sb.AppendLine("  [" + i.name + "] " + i.text);
 			if (c is Button b && b.interactable) buttons.Add(b.name);
+			if (c is Character ch) sb.AppendLine("  " + ch.name + " wears " + Characters.Look(ch));
 		}
 		if (buttons.Count > 0) sb.AppendLine("  buttons: " + string.Join(", ", buttons.Distinct()));
 	}

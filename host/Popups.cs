@@ -28,10 +28,17 @@ public static partial class Popups
 		Pop<VideoAdPopup>(pool, root, "videoadpopup");
 		Pop<ResourcePopup>(pool, root, "resourcepopup");
 		Pop<premiumPopUp>(pool, root, "premiumpopup_2");
-		Pop<LoginPopup>(pool, root, "cloud/loginpopup");
-		Pop<DataLoadCheckpopup>(pool, root, "cloud/dataloadcheckpopup");
+		LoginPopup login = Pop<LoginPopup>(pool, root, "cloud/loginpopup");
+		global::Build.Button(login.googleBtn, login.loginBtnClick);
+		global::Build.Button("guestBtn", login.transform, login.guestLoginBtnClick);
+		DataLoadCheckpopup check = Pop<DataLoadCheckpopup>(pool, root, "cloud/dataloadcheckpopup");
+		global::Build.Button("loadBtn", check.transform, check.DataLoadBtnClick);
+		global::Build.Button("continueBtn", check.transform, check.CloudSaveBtnClick);
+		global::Build.Button("guestBtn", check.transform, check.CloseBtnClick);
 		Pop<OkPopupCloud>(pool, root, "cloud/messagepopup");
-		Pop<ChoicePopup>(pool, root, "cloud/choicepopup");
+		ChoicePopup choice = Pop<ChoicePopup>(pool, root, "cloud/choicepopup");
+		Object.DestroyImmediate(choice.okBtn.gameObject);
+		Object.DestroyImmediate(choice.okBtnLabel.gameObject);
 		StoryPopups(pool);
 		ShopPopups(pool);
 		CouponPopups(pool);
@@ -42,6 +49,7 @@ public static partial class Popups
 	{
 		T layer = global::Build.Comp<T>(name, root, sizes);
 		layer.gameObject.SetActive(false);
+		if (layer is OkPopUpManager ok) global::Build.Button("okBtn", ok.transform, ok.OKClick);
 		pool[name] = layer;
 		return layer;
 	}

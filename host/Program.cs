@@ -8,6 +8,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		GameServer.Start();
 		string save = Path.GetFullPath("save");
 		Directory.CreateDirectory(save);
 		Default("UNITY_PLAYERPREFS", Path.Combine(save, "playerprefs.json"));

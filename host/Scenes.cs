@@ -40,6 +40,23 @@ public static partial class Scenes
 	{
 		MainManager main = Scene<MainManager>("main");
 		global::Build.Anim(main.gameObject.AddComponent<Animator>(), "play");
+		main.imgPool.images.Add(Resources.Load<Sprite>("main/btn_main_1"));
+		main.imgPool.images.Add(Resources.Load<Sprite>("main/btn_main_1_off"));
+		Transform t = main.transform;
+		global::Build.Button(main.loginBtn, main.loginBtnClick);
+		global::Build.Button(main.CouponBtn, main.CouponBtnClick);
+		global::Build.Button(main.soundBtnImage.gameObject, main.SoundBtnClick);
+		global::Build.Button("chargeBtn", t, main.ChargeBtnClick);
+		Label(global::Build.Button("startBtn", t, main.StartBtnClick), "title_start", "시작하기");
+		Label(global::Build.Button("albumBtn", t, main.AlbumBtnClick), "title_album", "앨범");
 		Open(main);
+	}
+
+	// A prefab label: its Korean text, translated by TransLanguage when the language changes.
+	static void Label(Component parent, string key, string text)
+	{
+		GameObject go = global::Build.Obj("label", parent.transform);
+		go.AddComponent<UnityEngine.UI.Text>().text = text;
+		go.AddComponent<TransLanguage>().TextKey = key;
 	}
 }

@@ -111,7 +111,7 @@ public class Choice : MonoBehaviour
 		if(isPayChoice){
 			//유료 답변임으로 정답 버튼을 숨겨줍니다.
 			AnswerBtn.SetActive(false);
-			payTipText.text = string.Format("일러스트<color=#323232>와 호감도</color> +{0}♥","20");
+			payTipText.text = string.Format("일러스트<color=#323232>와 호감도</color> +{0}♥",payChoiceLikePoint);
 			int max = Data.Length;
 			payTip.transform.localPosition = payTipPos[max-1];
 			payTip.SetActive(!isFreePayChoice);

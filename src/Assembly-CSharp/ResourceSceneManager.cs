@@ -188,6 +188,6 @@ public class ResourceSceneManager : mScene
 		Singleton<baseObj>.Instance.eventSystem.enabled = true;
 
 		Debug.LogError ("번들 다운로드 실패 : " + error );
-		Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup("리소스를 다운로드 할 수 없습니다.\n잠시 후 다시 시도해 주세요."));
+		Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup("리소스를 다운로드 할 수 없습니다.\n잠시 후 다시 시도해 주세요.", delegate { BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_POP); }));
 	}
 }

@@ -155,6 +155,7 @@ public class GoldManager : MonoBehaviour
             if (readHaveGold < 0) readHaveGold = 0;
 
             Singleton<DataTable>.Instance.Gold.data = readHaveGold;
+            commonMethod.CloudSaveAllData();
 
             if (goldUIset != null)
             {

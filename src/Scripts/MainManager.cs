@@ -264,6 +264,7 @@ public class MainManager : mScene
 		{
 			CloudSaveManager.ActionGameLoadSuccess += OnLoad;
 			CloudSaveManager.ActionGameLoadFail += OnLoadFail;
+			CloudSaveManager.ActionGameLoadEmpty += OnLoadEmpty;
 			CloudSaveManager.Instance.Load();
 		}
 		else
@@ -281,6 +282,7 @@ public class MainManager : mScene
 		Debug.Log("MainManager OnLoad");
 		CloudSaveManager.ActionGameLoadSuccess -= OnLoad;
 		CloudSaveManager.ActionGameLoadFail -= OnLoadFail;
+		CloudSaveManager.ActionGameLoadEmpty -= OnLoadEmpty;
 
 		MasterPopUpManager.Instance.openPopUp(MasterPopUpManager.Instance.setDataLoadCheckpopup(stringData,Description,LastModifiedTimestamp,loginBtnUpdate));
 	}
@@ -291,8 +293,19 @@ public class MainManager : mScene
 
 		CloudSaveManager.ActionGameLoadSuccess -= OnLoad;
 		CloudSaveManager.ActionGameLoadFail -= OnLoadFail;
+		CloudSaveManager.ActionGameLoadEmpty -= OnLoadEmpty;
 		CloudSaveManager.Instance.Logout();
 		
 		MasterPopUpManager.Instance.openPopUp(MasterPopUpManager.Instance.setOkPopupCloud(mmt,null,string.Empty,string.Empty));
+	}
+
+	void OnLoadEmpty()
+	{
+		CloudSaveManager.ActionGameLoadSuccess -= OnLoad;
+		CloudSaveManager.ActionGameLoadFail -= OnLoadFail;
+		CloudSaveManager.ActionGameLoadEmpty -= OnLoadEmpty;
+		PlayerPrefs.SetInt("PlPrf_Data_CloudLogin_Flag", 1);
+		commonMethod.CloudSaveAllData();
+		loginBtnUpdate();
 	}
 }

@@ -22,7 +22,8 @@ public class BecomeAdPlugin : MonoBehaviour
 
 	public bool checkPermission() => PlayerPrefs.GetInt(PermissionKey, 0) == 1;
 	public void requestPermission() => PlayerPrefs.SetInt(PermissionKey, 1);
-	public bool isUseBecomeAd() => true;
+	public static bool useAd = true;	// the publisher's switch for its own ads
+	public bool isUseBecomeAd() => useAd;
 
 	public void showBannerMain(bool closedFront, bool midActive) => ShowBanner("main");
 	public void showBannerInGame(bool closedFront, bool midActive) => ShowBanner("ingame");

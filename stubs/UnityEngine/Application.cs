@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate = -1;
+		public static string version = "1.0.0";
 		public static List<string> openedURLs = new List<string>();
 
 		public static void OpenURL(string url)

@@ -14,6 +14,7 @@ static class TestSetup
 	[ModuleInitializer]
 	internal static void Init()
 	{
+		GameServer.Start();
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(dir, "playerprefs.json"));
 		Environment.SetEnvironmentVariable("CLOUDSAVE_FILE", Path.Combine(dir, "cloudsave.json"));

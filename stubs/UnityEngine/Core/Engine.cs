@@ -93,6 +93,7 @@ namespace UnityEngine
 		static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static bool buildingAsset;
+		static double clock, scaledClock;
 		internal static int loadingScene;
 		internal static Coroutine CurrentCoroutine;
 
@@ -101,8 +102,10 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.frameCount++;
-			Time.unscaledTime += FrameTime;
-			Time.time += FrameTime * Time.timeScale;
+			clock += FrameTime;
+			scaledClock += FrameTime * Time.timeScale;
+			Time.unscaledTime = (float)Math.Round(clock, 4);
+			Time.time = (float)Math.Round(scaledClock, 4);
 			foreach (Behaviour b in behaviours.ToArray())
 				if (!b.startCalled && b.isActiveAndEnabled)
 				{
@@ -157,6 +160,7 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			SceneManagement.SceneManager.Clear();
 			Time.time = Time.unscaledTime = 0f;
+			clock = scaledClock = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			isPlaying = true;

@@ -95,6 +95,7 @@ public class CoupleItem : EquipItemManager
 		int likePoint  = Singleton<ShopManager>.Instance.getCoupleLookMetaData(itemID).field.getLikePoint;
 		mLayer popup = Singleton<MasterPopUpManager>.Instance.setItemBuyPopup( itemID , ()=> {
 			Equip(itemID);
+			Singleton<DataTable>.Instance.BoyLikeScores.addPoint(bIdx, likePoint);
 			Singleton<MasterPopUpManager>.Instance.waitPopUp( Singleton<MasterPopUpManager>.Instance.setLikeUpPopup( new int[]{ bIdx }, likePoint), null );
 
 			OnItemBuy(itemID);

@@ -17,6 +17,7 @@ public class CharismaUpPopup : mLayer
 
     void OnEnable()
     {
+        isAniEnd = false;
         //1.Text 연출시간
         textAlpha_routine = StartCoroutine(textAlphaAni(ProgAni.time * 0.5f));
         //2.프로그레스 연출 수치와 text 연출

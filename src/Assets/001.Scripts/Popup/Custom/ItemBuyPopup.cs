@@ -17,6 +17,7 @@ public class ItemBuyPopup : OkCancelPopUp
     public void setItemBuyPopup(string itemID, UnityEngine.Events.UnityAction onItembuy = null)
     {
         setOkCancelPopUp(Ok);
+        message.text = string.Empty;
         _onItembuy = onItembuy;
         itemData = ShopManager.Instance.getItemData(itemID);
         ShopManager.ITEMTYPE type = (ShopManager.ITEMTYPE)itemData.ItemType;

@@ -16,6 +16,8 @@ public class CharacterManager : Singleton<CharacterManager>
     public Dictionary<string /*ItemID*/, List<LookItemMetaData>> LookItemData = null;
     private Dictionary<int /*ChIdx*/, List<BlueCharacter>> ManagedCharacters = null;
 
+    void Awake() { Init(); }
+
     /// <summary>
     /// 애니매이션 파츠 이미지 변경 관련 Meta 데이터 초기화
     /// </summary>

@@ -23,10 +23,10 @@ public class DataLoadCheckpopup : mLayer
 
     public void CloudSaveBtnClick()
     {
+        PlayerPrefs.SetInt("PlPrf_Data_CloudLogin_Flag", 1);//이어하기 상태로 바꿔주기
+
         //데이터 저장
         commonMethod.CloudSaveAllData();
-
-        PlayerPrefs.SetInt("PlPrf_Data_CloudLogin_Flag", 1);//이어하기 상태로 바꿔주기
         EndLayer();
     }
 

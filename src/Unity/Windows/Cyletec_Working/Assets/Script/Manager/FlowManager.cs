@@ -390,7 +390,7 @@ public class FlowManager : Singleton<FlowManager> {
             break;
 		case STORYTYPE.SpEpisode:
 			//스페셜 메뉴 들어가기 1번 , 0번 체크포인트
-			if (flowState == DataTable.mEventFlow.FlowState.play)
+			if (flowState == DataTable.mEventFlow.FlowState.none)
 			{
 				DialogueManager.setStory(type, data.xmlFile);
 				CoverManager.setCover(type, data.StoryNumber, SceneList.story);

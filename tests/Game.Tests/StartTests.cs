@@ -1,0 +1,159 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 1, 2, 3, 21 and 23: the start, the login, the title screen, localisation and the animation/UI helpers.
+public class StartTests
+{
+	static string[] Scenes() { return BCSceneManager.Instance.SceneNames(); }
+	static int Flag() { return PlayerPrefs.GetInt("PlPrf_Data_CloudLogin_Flag", 0); }
+	static T Open<T>() where T : mLayer { return Object.FindObjectsOfType<T>().FirstOrDefault(); }
+
+	static void ToLoginPopup()
+	{
+		TestSetup.FirstRun();
+		GameHost.Click("permissionManager.ScreenTouch");
+		GameHost.Wait(2f);
+	}
+
+	[Fact]
+	public void FirstRunAsksPermissionThenLogin_LaterStartsGoStraightToTheTitle()
+	{
+		TestSetup.FirstRun();
+		Assert.Equal(new[] { "permission" }, Scenes());
+		GameHost.Click("permissionManager.ScreenTouch");
+		GameHost.Wait(2f);
+		Assert.Equal(new[] { "intro" }, Scenes());
+		Assert.NotNull(Open<LoginPopup>());
+
+		GameHost.Click("LoginPopup.guestLoginBtnClick");
+		Assert.Contains("게스트로 시작하시면", GameHost.Screen());
+		GameHost.Click("ChoicePopup.cancelBtn");
+		Assert.Equal(2, Flag());
+		Assert.Equal(new[] { "main" }, Scenes());
+
+		GameHost.Start();
+		GameHost.Wait(2f);
+		Assert.Equal(new[] { "main" }, Scenes());
+
+		PlayerPrefs.SetInt("PlPrf_Data_CloudLogin_Flag", 1);
+		GameHost.Start();
+		GameHost.Wait(2f);
+		Assert.Equal(new[] { "main" }, Scenes());
+		Assert.True(CloudSaveManager.Instance.IsLogin());
+	}
+
+	[Fact]
+	public void GoogleLoginLoadsTheCloudSaveOnlyWhenThePlayerSaysYes()
+	{
+		foreach (string answer in new[] { "okBtn", "cancelBtn" })
+		{
+			ToLoginPopup();
+			DataTable.Instance.Gold.data = 500;
+			CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
+			DataTable.Instance.Gold.data = 10;
+
+			GameHost.Click("LoginPopup.loginBtnClick");
+			Assert.Contains("위 시간에 저장된 게임 데이터가 있습니다", GameHost.Screen());
+			GameHost.Click("ChoicePopup." + answer);
+			Assert.Equal(answer == "okBtn" ? 500 : 10, DataTable.Instance.Gold.data);
+			Assert.Equal(1, Flag());
+			Assert.Equal(new[] { "main" }, Scenes());
+		}
+
+		ToLoginPopup();
+		GameHost.Click("LoginPopup.loginBtnClick");
+		Assert.Equal(1, Flag());
+		Assert.Equal(new[] { "main" }, Scenes());
+	}
+
+	static void ToTitleAsGuest()
+	{
+		ToLoginPopup();
+		GameHost.Click("LoginPopup.guestLoginBtnClick");
+		GameHost.Click("ChoicePopup.cancelBtn");
+	}
+
+	// The gold in the cloud backup.
+	static string CloudGold()
+	{
+		string data = "";
+		System.Action<string, string, long> load = (d, desc, ts) => data = d;
+		CloudSaveManager.ActionGameLoadSuccess += load;
+		CloudSaveManager.Instance.Load();
+		CloudSaveManager.ActionGameLoadSuccess -= load;
+		return data.Split("#s3#").Where(e => e.StartsWith("Gold#s4#")).Select(e => e.Substring(8)).FirstOrDefault();
+	}
+
+	[Fact]
+	public void TitleLoginOffersToLoadTheBackup_KeepUploadsTheCurrentData_GuestIsWarned()
+	{
+		foreach (string choice in new[] { "loadBtn", "continueBtn", "guestBtn" })
+		{
+			ToTitleAsGuest();
+			DataTable.Instance.Gold.data = 500;
+			CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
+			DataTable.Instance.Gold.data = 10;
+
+			GameHost.Click("MainManager.loginBtnClick");
+			Assert.Contains("위 시간에 저장된 백업 데이터가 있습니다", GameHost.Screen());
+			GameHost.Click(choice);
+			Assert.Equal(choice == "loadBtn" ? 500 : 10, DataTable.Instance.Gold.data);
+			Assert.Equal(choice == "guestBtn" ? 2 : 1, Flag());
+			Assert.Equal(choice == "guestBtn", Object.FindObjectOfType<MainManager>().loginBtn.activeSelf);
+			Assert.Equal(choice == "continueBtn" ? "10" : "500", CloudGold());
+			if (choice == "guestBtn") Assert.Contains("WARNING", GameHost.Screen());
+		}
+
+		ToTitleAsGuest();
+		GameHost.Click("MainManager.loginBtnClick");
+		Assert.Equal(1, Flag());
+		Assert.False(Object.FindObjectOfType<MainManager>().loginBtn.activeSelf);
+		Assert.Equal(DataTable.Instance.Gold.data.ToString(), CloudGold());
+	}
+
+	[Fact]
+	public void TitleButtons_SoundIsSavedAndApplied_PopupsAndAlbumOpen_SecretInterviewIsAnnounced()
+	{
+		ToTitleAsGuest();
+		MainManager main = Object.FindObjectOfType<MainManager>();
+		GameHost.Click("MainManager.SoundBtnClick");
+		Assert.False(DataTable.Instance.IsSound.data);
+		Assert.Equal(0f, AudioController.Instance.Volume);
+		Assert.Equal("btn_main_1_off", main.soundBtnImage.overrideSprite.name);
+
+		GameHost.Click("MainManager.CouponBtnClick");
+		Assert.NotNull(Open<couponPopup>());
+		GameHost.Back();
+		GameHost.Click("MainManager.ChargeBtnClick");
+		Assert.NotNull(Open<GoldChargePopup>());
+		GameHost.Back();
+
+		DataTable.Instance.IsCompleteEnding[2] = true;
+		GameHost.Start();
+		GameHost.Wait(2f);
+		Assert.Equal(0f, AudioController.Instance.Volume);
+		Assert.True(DataTable.Instance.IsOpenSecretInterview[1]);
+		Assert.Contains(DataTable.Instance.BoyNames[1] + "의 미공개 인터뷰가 열렸습니다", GameHost.Screen());
+		GameHost.Click("OkPopUpManager.OKClick");
+
+		GameHost.Back();
+		Assert.True(Object.FindObjectOfType<BC21ADLib>().end[0].activeSelf);
+		Assert.Equal(new[] { "main" }, Scenes());
+		GameHost.Back();
+
+		GameHost.Click("MainManager.AlbumBtnClick");
+		Assert.Equal(new[] { "main", "album" }, Scenes());
+	}
+
+	[Fact]
+	public void TitleLabelsFollowTheChosenLanguage()
+	{
+		ToTitleAsGuest();
+		Assert.Contains("label: 시작하기", GameHost.Screen());
+		TransLanguageManager.Instance.GlobalLanguage = TransLanguage.LanguageType.ENG;
+		Assert.Contains("label: Start", GameHost.Screen());
+		Assert.Contains("label: Album", GameHost.Screen());
+	}
+}

@@ -20,6 +20,7 @@ public static class Characters
 		ch.bundleName = "character";
 		ch.parts = images;
 		ch.defaultImgNames = parts.Select(p => "").ToArray();
+		if (ch is g1Character g) g.basicFace = "g1_face_0";
 		if (ch is BlueCharacter) go.AddComponent<CharacterAutoLook>();
 		return ch;
 	}

@@ -47,12 +47,11 @@ public static partial class Scenes
 
 	static void Date() { DateScene(); }
 
-	// A character as the shops show it: wearing the hanbok table; the heroine's face under a set is her basic one.
+	// A character as the shops show it: wearing the hanbok table.
 	public static BlueCharacter Dress(Character c)
 	{
 		BlueCharacter ch = (BlueCharacter)c;
 		ch.isHanbok = true;
-		if (ch is g1Character g) g.basicFace = "g1_face_0";
 		return ch;
 	}
 

@@ -17,11 +17,7 @@ public class AdsTests
 	{
 		Environment.SetEnvironmentVariable("GAME_RESOURCE_FROM_BUNDLE", fromBundles ? "1" : null);
 		if (Directory.Exists(Cache("bundle"))) Directory.Delete(Cache("bundle"), true);
-		TestSetup.FirstRun();
-		GameHost.Click("permissionManager.ScreenTouch");
-		GameHost.Wait(2f);
-		GameHost.Click("LoginPopup.guestLoginBtnClick");
-		GameHost.Click("ChoicePopup.cancelBtn");
+		TestSetup.ToTitle();
 	}
 
 	static void Restart()

@@ -9,15 +9,6 @@ public class CouponTests
 {
 	static int Gold { get { return DataTable.Instance.Gold.data; } }
 
-	static void ToTitle()
-	{
-		TestSetup.FirstRun();
-		GameHost.Click("permissionManager.ScreenTouch");
-		GameHost.Wait(2f);
-		GameHost.Click("LoginPopup.guestLoginBtnClick");
-		GameHost.Click("ChoicePopup.cancelBtn");
-	}
-
 	static void Enter(string code)
 	{
 		GameHost.Click("MainManager.CouponBtnClick");
@@ -34,7 +25,7 @@ public class CouponTests
 	[Fact]
 	public void Job14_TitleCouponIsReformattedSentWithTheUserIdAndGivesItsGold()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		string user = PlayerPrefs.GetString("BecomeUserID");
 		Assert.NotEqual("", user);
 		int gold = Gold;
@@ -49,7 +40,7 @@ public class CouponTests
 	[Fact]
 	public void Job15_FirstMyRoomVisitGivesAttendanceThenTheTimeEventsRewards()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		MyroomManager.isPremiumPop = false;
 		int gold = Gold;
 		ToMyRoom();
@@ -67,7 +58,7 @@ public class CouponTests
 	[Fact]
 	public void EachFailureShowsItsMessage()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		Enter("GOLD-1000-0002");
 		GameHost.Click("okBtn");
 		var cases = new[] {
@@ -117,7 +108,7 @@ public class CouponTests
 	[Fact]
 	public void PreOrderGivesItsItemOrItsPrice_ItemCodeGivesItsItem()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		int gold = Gold;
 		Enter("PREO-RDER-0001");
 		Assert.True(DataTable.Instance.ItemBuyList.ContainsItem("100024"));
@@ -128,7 +119,7 @@ public class CouponTests
 		Assert.True(DataTable.Instance.ItemBuyList.ContainsItem("100011"));
 		Assert.Contains("itemName: 연분홍 댕기", GameHost.Screen());
 
-		ToTitle();
+		TestSetup.ToTitle();
 		DataTable.Instance.ItemBuyList.addItem("100024");
 		gold = Gold;
 		Enter("PREO-RDER-0002");
@@ -138,7 +129,7 @@ public class CouponTests
 	[Fact]
 	public void AttendanceAndEventsComeOncePerServerDay()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		ToMyRoom();
 		int gold = Gold;
 		GameHost.Click("GoldRewardPopup.OKClick");

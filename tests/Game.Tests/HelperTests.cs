@@ -90,4 +90,33 @@ public class HelperTests
 		BecomeAdPlugin.useAd = true;
 		Assert.False(free.activeSelf);
 	}
+
+	[Fact]
+	public void CaptionAppearsAtItsSlotUntilItsAnimationEnds_PoolLendsCharactersAndTakesThemBack()
+	{
+		TestSetup.ToTitle();
+		DialogueManager.setStory(FlowManager.STORYTYPE.NmEpisode, "nm_ep_1");
+		BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_PUSH, "story");
+		GameHost.Settle();
+		CaptionFx fx = Object.FindObjectOfType<DialogueManager>().captionFx;
+		fx.positions[2] = new Vector2(40f, 90f);
+		fx.setCaption("heart", 2);
+		Assert.True(fx.gameObject.activeSelf);
+		Assert.Equal(new Vector2(40f, 90f), fx.obj.anchoredPosition);
+		Assert.Equal(1, fx.obj.childCount);
+		Engine.Run(1.5f);
+		Assert.False(fx.gameObject.activeSelf);
+		Assert.Equal(0, fx.obj.childCount);
+
+		var stage = new GameObject("stage");
+		stage.SetActive(false);
+		CharacterPool pool = Characters.Pool(stage.transform);
+		stage.SetActive(true);
+		Character boy = pool.UseCharacter(stage.transform, 3);
+		Assert.Equal(3, boy.chIdx);
+		Assert.True(boy.gameObject.activeInHierarchy);
+		pool.UnUseAllCharacter();
+		Assert.Equal(pool.poolObj, boy.transform.parent);
+		Assert.False(boy.gameObject.activeInHierarchy);
+	}
 }

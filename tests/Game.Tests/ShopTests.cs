@@ -10,19 +10,10 @@ public class ShopTests
 	static T Layer<T>() where T : Component { return Object.FindObjectsOfType<T>().FirstOrDefault(); }
 	static bool Shown(string button) { return GameObject.Find(button) != null; }
 
-	static void ToTitle()
-	{
-		TestSetup.FirstRun();
-		GameHost.Click("permissionManager.ScreenTouch");
-		GameHost.Wait(2f);
-		GameHost.Click("LoginPopup.guestLoginBtnClick");
-		GameHost.Click("ChoicePopup.cancelBtn");
-	}
-
 	// My Room with its arrival popups (attendance, time events) closed and the given gold.
 	static void ToMyRoom(int gold)
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		EnterMyRoom();
 		Data.Gold.data = gold;
 	}
@@ -201,7 +192,7 @@ public class ShopTests
 	[Fact]
 	public void Job22_CharactersWearWhatTheEquipTablesHold()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		Data.EquipTableHanbok[0, 1] = "100021";
 		Data.EquipTableHanbok[1, 0] = "200001";
 		EnterMyRoom();
@@ -288,7 +279,7 @@ public class ShopTests
 	[Fact]
 	public void TheCloudSaveAfterABuyHoldsTheItemWithTheGoldLeft()
 	{
-		ToTitle();
+		TestSetup.ToTitle();
 		PlayerPrefs.SetInt("PlPrf_Data_CloudLogin_Flag", 1);
 		CloudSaveManager.Instance.Login();
 		EnterMyRoom();

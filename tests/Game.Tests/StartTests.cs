@@ -10,13 +10,6 @@ public class StartTests
 	static int Flag() { return PlayerPrefs.GetInt("PlPrf_Data_CloudLogin_Flag", 0); }
 	static T Open<T>() where T : mLayer { return Object.FindObjectsOfType<T>().FirstOrDefault(); }
 
-	static void ToLoginPopup()
-	{
-		TestSetup.FirstRun();
-		GameHost.Click("permissionManager.ScreenTouch");
-		GameHost.Wait(2f);
-	}
-
 	[Fact]
 	public void FirstRunAsksPermissionThenLogin_LaterStartsGoStraightToTheTitle()
 	{
@@ -49,7 +42,7 @@ public class StartTests
 	{
 		foreach (string answer in new[] { "okBtn", "cancelBtn" })
 		{
-			ToLoginPopup();
+			TestSetup.ToLogin();
 			DataTable.Instance.Gold.data = 500;
 			CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
 			DataTable.Instance.Gold.data = 10;
@@ -62,17 +55,10 @@ public class StartTests
 			Assert.Equal(new[] { "main" }, Scenes());
 		}
 
-		ToLoginPopup();
+		TestSetup.ToLogin();
 		GameHost.Click("LoginPopup.loginBtnClick");
 		Assert.Equal(1, Flag());
 		Assert.Equal(new[] { "main" }, Scenes());
-	}
-
-	static void ToTitleAsGuest()
-	{
-		ToLoginPopup();
-		GameHost.Click("LoginPopup.guestLoginBtnClick");
-		GameHost.Click("ChoicePopup.cancelBtn");
 	}
 
 	// The gold in the cloud backup.
@@ -91,7 +77,7 @@ public class StartTests
 	{
 		foreach (string choice in new[] { "loadBtn", "continueBtn", "guestBtn" })
 		{
-			ToTitleAsGuest();
+			TestSetup.ToTitle();
 			DataTable.Instance.Gold.data = 500;
 			CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
 			DataTable.Instance.Gold.data = 10;
@@ -106,7 +92,7 @@ public class StartTests
 			if (choice == "guestBtn") Assert.Contains("WARNING", GameHost.Screen());
 		}
 
-		ToTitleAsGuest();
+		TestSetup.ToTitle();
 		GameHost.Click("MainManager.loginBtnClick");
 		Assert.Equal(1, Flag());
 		Assert.False(Object.FindObjectOfType<MainManager>().loginBtn.activeSelf);
@@ -116,7 +102,7 @@ public class StartTests
 	[Fact]
 	public void TitleButtons_SoundIsSavedAndApplied_PopupsAndAlbumOpen_SecretInterviewIsAnnounced()
 	{
-		ToTitleAsGuest();
+		TestSetup.ToTitle();
 		MainManager main = Object.FindObjectOfType<MainManager>();
 		GameHost.Click("MainManager.SoundBtnClick");
 		Assert.False(DataTable.Instance.IsSound.data);
@@ -150,7 +136,7 @@ public class StartTests
 	[Fact]
 	public void TitleLabelsFollowTheChosenLanguage()
 	{
-		ToTitleAsGuest();
+		TestSetup.ToTitle();
 		Assert.Contains("label: 시작하기", GameHost.Screen());
 		TransLanguageManager.Instance.GlobalLanguage = TransLanguage.LanguageType.ENG;
 		Assert.Contains("label: Start", GameHost.Screen());

@@ -10,17 +10,10 @@ public class StoryTests
 	static void Click(string what, params string[] args) { GameHost.Click(what, args); }
 	static T Open<T>() where T : Component { return Object.FindObjectsOfType<T>().FirstOrDefault(); }
 
-	// A new player on the title (a fresh app: no story end still waiting).
+	// A new player on the title.
 	static void Title()
 	{
-		DialogueManager.QuitForced();
-		MyroomManager.OnStart_singleUse = null;
-		DateManager.startBIdx = -1;
-		TestSetup.FirstRun();
-		Click("permissionManager.ScreenTouch");
-		GameHost.Wait(2);
-		Click("LoginPopup.guestLoginBtnClick");
-		Click("ChoicePopup.cancelBtn");
+		TestSetup.ToTitle();
 		GameHost.Wait(2);
 	}
 

@@ -28,4 +28,19 @@ static class TestSetup
 		File.Delete(Path.Combine(dir, "cloudsave.json"));
 		GameHost.Start();
 	}
+
+	// A new player at the login popup, and on the title as a guest.
+	public static void ToLogin()
+	{
+		FirstRun();
+		GameHost.Click("permissionManager.ScreenTouch");
+		GameHost.Wait(2f);
+	}
+
+	public static void ToTitle()
+	{
+		ToLogin();
+		GameHost.Click("LoginPopup.guestLoginBtnClick");
+		GameHost.Click("ChoicePopup.cancelBtn");
+	}
 }

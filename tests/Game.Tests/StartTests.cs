@@ -10,6 +10,14 @@ public class StartTests
 	static int Flag() { return PlayerPrefs.GetInt("PlPrf_Data_CloudLogin_Flag", 0); }
 	static T Open<T>() where T : mLayer { return Object.FindObjectsOfType<T>().FirstOrDefault(); }
 
+	// A backup of 500 gold in the cloud while the game holds 10.
+	static void BackupOf500()
+	{
+		DataTable.Instance.Gold.data = 500;
+		CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
+		DataTable.Instance.Gold.data = 10;
+	}
+
 	[Fact]
 	public void FirstRunAsksPermissionThenLogin_LaterStartsGoStraightToTheTitle()
 	{
@@ -43,9 +51,7 @@ public class StartTests
 		foreach (string answer in new[] { "okBtn", "cancelBtn" })
 		{
 			TestSetup.ToLogin();
-			DataTable.Instance.Gold.data = 500;
-			CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
-			DataTable.Instance.Gold.data = 10;
+			BackupOf500();
 
 			GameHost.Click("LoginPopup.loginBtnClick");
 			Assert.Contains("위 시간에 저장된 게임 데이터가 있습니다", GameHost.Screen());
@@ -72,15 +78,37 @@ public class StartTests
 		return data.Split("#s3#").Where(e => e.StartsWith("Gold#s4#")).Select(e => e.Substring(8)).FirstOrDefault();
 	}
 
+	// The legacy login scene, where one is built, answers like the login popup.
+	[Fact]
+	public void LoginSceneStartsAsGuestOrLoadsTheCloudSave()
+	{
+		TestSetup.FirstRun();
+		loginManager login = global::Scenes.Scene<loginManager>("login");
+		global::Scenes.Open(login);
+		login.guestLoginBtnClick();
+		Assert.Contains("게스트로 시작하기", GameHost.Screen());
+		GameHost.Click("OkCancelPopUp.cancelBtn");
+		Assert.Equal(2, Flag());
+		Assert.Equal(new[] { "main" }, Scenes());
+
+		TestSetup.FirstRun();
+		BackupOf500();
+		login = global::Scenes.Scene<loginManager>("login");
+		global::Scenes.Open(login);
+		login.loginBtnClick();
+		GameHost.Click("OkCancelPopUp.okBtn");
+		Assert.Equal(500, DataTable.Instance.Gold.data);
+		Assert.Equal(1, Flag());
+		Assert.Equal(new[] { "main" }, Scenes());
+	}
+
 	[Fact]
 	public void TitleLoginOffersToLoadTheBackup_KeepUploadsTheCurrentData_GuestIsWarned()
 	{
 		foreach (string choice in new[] { "loadBtn", "continueBtn", "guestBtn" })
 		{
 			TestSetup.ToTitle();
-			DataTable.Instance.Gold.data = 500;
-			CloudSaveManager.Instance.Save(DataTable.Instance.getAllData());
-			DataTable.Instance.Gold.data = 10;
+			BackupOf500();
 
 			GameHost.Click("MainManager.loginBtnClick");
 			Assert.Contains("위 시간에 저장된 백업 데이터가 있습니다", GameHost.Screen());

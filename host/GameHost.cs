@@ -76,7 +76,7 @@ public static class GameHost
 	}
 
 	// "Target.Member args…": a public method of a live component (Target = its type or object name), a Button
-	// or Toggle field of it, or a Button object named Target.
+	// or Toggle field of it, a public static method of type Target, or a Button object named Target.
 	public static void Click(string what, params string[] args)
 	{
 		int dot = what.LastIndexOf('.');
@@ -114,15 +114,25 @@ public static class GameHost
 			if (v is Button b) { Press(b); return null; }
 			if (v is Toggle tg) { tg.isOn = !tg.isOn; return null; }
 			if (v is InputField input2 && typed != null) { Enter(input2, typed); return null; }
-			args = args ?? new string[0];
-			MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static)
-				.FirstOrDefault(x => x.Name == member && x.GetParameters().Length >= args.Length && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
-			if (m == null) continue;
-			object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-			try { return m.Invoke(m.IsStatic ? null : c, values); }
-			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); return null; }
+			if (Call(t, c, member, args, BindingFlags.Instance | BindingFlags.Public | BindingFlags.Static, out object result)) return result;
 		}
+		// No live object answers: a public static method of a game or stand-in type (an SDK's callback, say).
+		Type type = member == null ? null : new[] { typeof(DataTable).Assembly, typeof(GameServer).Assembly }.Select(a => a.GetType(target)).FirstOrDefault(x => x != null);
+		if (type != null && Call(type, null, member, args, BindingFlags.Public | BindingFlags.Static, out object value)) return value;
 		throw new ArgumentException("nothing live answers " + target + (member == null ? "" : "." + member));
+	}
+
+	static bool Call(Type t, object target, string member, string[] args, BindingFlags flags, out object result)
+	{
+		result = null;
+		args = args ?? new string[0];
+		MethodInfo m = t.GetMethods(flags)
+			.FirstOrDefault(x => x.Name == member && x.GetParameters().Length >= args.Length && x.GetParameters().Count(p => !p.IsOptional) <= args.Length);
+		if (m == null) return false;
+		object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+		try { result = m.Invoke(m.IsStatic ? null : target, values); }
+		catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
+		return true;
 	}
 
 	static void Press(Button b)

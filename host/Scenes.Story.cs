@@ -101,6 +101,14 @@ public static partial class Scenes
 		void End() { scene.End(); }
 	}
 
+	// The lock lies on top of its slot: while it shows, the slot can't be tapped.
+	class LockCover : MonoBehaviour
+	{
+		public Button slot;
+		void OnEnable() { slot.interactable = false; }
+		void OnDisable() { slot.interactable = true; }
+	}
+
 	static void BoySelect()
 	{
 		BoySelectManager bs = Bare<BoySelectManager>("boyselect");
@@ -127,7 +135,14 @@ public static partial class Scenes
 	{
 		AlbumManager album = Scene<AlbumManager>("album", "illustImgs=3", "illustLocks=3", "PostObj=2", "PostPaper=2");
 		Tabs(album.selectTab, album.OnPageChange, null, boys);
-		foreach (GameObject lockObj in album.illustLocks) lockObj.AddComponent<Text>().text = "잠김";
+		for (int i = 0; i < album.illustImgs.Length; i++)
+		{
+			int idx = i;
+			album.illustImgs[i].name = "illust" + (i + 1);
+			Button slot = global::Build.Button(album.illustImgs[i].gameObject, () => album.IllustClick(idx));
+			album.illustLocks[i].AddComponent<Text>().text = "잠김";
+			album.illustLocks[i].AddComponent<LockCover>().slot = slot;
+		}
 		global::Build.Button("secretBtn", album.transform, album.OnSecretInterviewClick);
 		Open(album);
 	}

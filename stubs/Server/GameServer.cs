@@ -16,7 +16,7 @@ public static partial class GameServer
 
 	public static int Port { get; private set; }
 
-	// Starts the server once and maps every host name to it.
+	// Starts the server once and maps every host name to it, unless a map is already set.
 	public static void Start()
 	{
 		if (listener == null)
@@ -32,7 +32,8 @@ public static partial class GameServer
 			AdRoutes();
 			new Thread(Serve) { IsBackground = true }.Start();
 		}
-		Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "*=127.0.0.1:" + Port);
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_HOST_MAP")))
+			Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "*=127.0.0.1:" + Port);
 	}
 
 	static void Serve()

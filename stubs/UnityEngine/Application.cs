@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability = Environment.GetEnvironmentVariable("UNITY_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate = -1;
 		public static string version = "1.0.0";
 		public static List<string> openedURLs = new List<string>();

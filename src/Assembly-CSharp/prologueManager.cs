@@ -134,6 +134,7 @@ public class prologueManager : mScene {
 		string description = "프롤로그를 보지 않고\n넘어가시겠습니까?";
 		mLayer okCancelPopup = Singleton<MasterPopUpManager>.Instance.setOkCancelPopup(() => {
 			//프롤로그를 스킵합니다.
+			preAniSpeed = 0;
 			EndPrologue();
 		}, description);
 		okCancelPopup._OnClose = () => {

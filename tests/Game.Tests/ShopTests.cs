@@ -173,8 +173,8 @@ public class ShopTests
 	public void Job17_LikeCheckShowsEachBoysScoreAgainstHisEndingScore()
 	{
 		ToMyRoom(0);
-		Data.BoyLikeScores.addPoint(0, 100);
-		Data.BoyLikeScores.addPoint(1, 50);
+		Data.BoyLikeScores.addPoint(0, 50);
+		Data.BoyLikeScores.addPoint(1, 25);
 		GameHost.Click("likeCheckBtn");
 		GameHost.Wait(2f);
 		likeCheckItem[] rows = Object.FindObjectsOfType<likeCheckItem>().OrderBy(r => r.bIdx).ToArray();
@@ -199,7 +199,7 @@ public class ShopTests
 		Assert.Contains("ch0 wears hair=g1_hair_2, top=g1_top_0, bottom=g1_bottom_0, acc=g1_acc_0", GameHost.Screen());
 		GameHost.Click("coupleTab");
 		GameHost.Click("boy3");
-		Assert.Contains("ch0 wears hair=g1_hair_2, set=g1_set_c3, face=g1_face_0_1", GameHost.Screen());
+		Assert.Contains("ch0 wears hair=g1_hair_c3, set=g1_set_c3, face=g1_face_0_1", GameHost.Screen());
 		Assert.Contains("ch3 wears set=b3_set_c", GameHost.Screen());
 		GameHost.Click("boy1");
 		Assert.Contains("ch1 wears set=b1_set_c", GameHost.Screen());

@@ -273,7 +273,7 @@ public class Choice : MonoBehaviour
 		int answerIdx = 0;
 
 		for(int i=0; i < ChoiceBtns.Count; ++i){
-			if(ChoiceBtns[i].gameObject.activeSelf && int.Parse(ChoiceBtns[i]._data.data) > maxLikePoint){
+			if(ChoiceBtns[i].gameObject.activeSelf && ChoiceBtns[i]._data.data != string.Empty && int.Parse(ChoiceBtns[i]._data.data) > maxLikePoint){
 				maxLikePoint = int.Parse(ChoiceBtns[i]._data.data);
 				answerIdx = i;
 			}

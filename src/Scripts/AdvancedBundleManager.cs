@@ -8,7 +8,7 @@ using System.IO;
 // downloaded once into the cache and loaded from there.
 public class AdvancedBundleManager : Singleton<AdvancedBundleManager>
 {
-	const string url = "http://bundle.chunghak.example/bundle/";
+	const string url = "https://bundle.chunghak.example/bundle/";
 
 	public enum ProcessState { None, InitComplete }
 
@@ -43,9 +43,11 @@ public class AdvancedBundleManager : Singleton<AdvancedBundleManager>
 		if(www.error != null)
 		{
 			if(OnInitFailed != null) OnInitFailed(www.error);
+			www.Dispose();
 			yield break;
 		}
 		bundleList = new JSONObject(www.text)["bundles"].list;
+		www.Dispose();
 		buildStatesCount = bundleList.Count;
 		nowState = ProcessState.InitComplete;
 		onDone();
@@ -85,9 +87,11 @@ public class AdvancedBundleManager : Singleton<AdvancedBundleManager>
 				if(www.error != null)
 				{
 					if(OnBundleLoadFailed != null) OnBundleLoadFailed(www.error);
+					www.Dispose();
 					yield break;
 				}
 				File.WriteAllBytes(file, www.bytes);
+				www.Dispose();
 			}
 			bundles[info["name"].str] = AssetBundle.LoadFromMemory(File.ReadAllBytes(file));
 			Debug.Log(string.Format("번들 로드 : {0} ({1} / {2})", info["name"].str, bundleIdx + 1, buildStatesCount));

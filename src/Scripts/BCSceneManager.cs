@@ -93,7 +93,8 @@ public class BCSceneManager : Singleton<BCSceneManager>
 		if (action != ACTION.ACTION_POP) sceneStack.Add(new SceneInfo { name = next });
 
 		SceneInfo top = CurrentScene();
-		SceneManager.LoadScene(top.name, LoadSceneMode.Additive);
+		AsyncOperation load = SceneManager.LoadSceneAsync(top.name, LoadSceneMode.Additive);
+		while (!load.isDone) yield return null;
 		foreach (GameObject root in SceneManager.GetSceneByName(top.name).GetRootGameObjects())
 		{
 			if (root.GetComponentInChildren<BCScene>(true) != null) top.scene = root.GetComponentInChildren<BCScene>(true).gameObject;

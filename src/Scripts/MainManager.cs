@@ -238,6 +238,7 @@ public class MainManager : mScene
 	/** login **/
 	public void loginBtnClick()
 	{
+		CloudSaveManager.ActionLogin -= OnLogin;
 		CloudSaveManager.ActionLogin += OnLogin;
 		if(CloudSaveManager.Instance.IsLogin())
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.WWW, WWWForm): real HTTP, done in the constructor, only to hosts mapped by env UNITY_HOST_MAP.
+// Stand-in for the Unity engine (UnityEngine.WWW, WWWForm): real HTTP, done in the constructor, only to hosts mapped by env UNITY_HOST_MAP (an https URL goes as plain HTTP to its mapped stand-in server).
 using System;
 using System.Collections.Generic;
 using System.IO;

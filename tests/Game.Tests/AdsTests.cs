@@ -133,6 +133,28 @@ public class AdsTests
 	}
 
 	[Fact]
+	public void WithoutTheAdListOrAnAdImageNothingThrows()
+	{
+		GameHost.Log();
+		Application.internetReachability = NetworkReachability.NotReachable;
+		try
+		{
+			ToTitle();
+			Assert.DoesNotContain("Exception", GameHost.Log());
+
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			ToTitle();
+			File.Delete(Cache("mid_m001.png"));
+			BC21ADLib.ReqADMid();
+			Application.internetReachability = NetworkReachability.NotReachable;	// the list came, its image cannot
+			GameHost.Wait(0.5f);
+			Assert.DoesNotContain("Exception", GameHost.Log());
+			Assert.False(File.Exists(Cache("mid_m001.png")));
+		}
+		finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+	}
+
+	[Fact]
 	public void AdImagesComeFromTheCacheOnceSaved_FrontAdsTakeTheirCodesInTurn()
 	{
 		ToTitle();

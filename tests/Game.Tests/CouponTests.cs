@@ -97,6 +97,31 @@ public class CouponTests
 	}
 
 	[Fact]
+	public void ASuccessReplyWithoutARewardListGivesNoReward()
+	{
+		Assert.Empty(new CouponServerData(new JSONObject("{\"result\":\"S\",\"data\":null}")).data);
+		Assert.Empty(new CouponServerData(new JSONObject("{\"result\":\"S\"}")).data);
+	}
+
+	[Fact]
+	public void TheUserIdCallbackComesOnceTheIdIsStored_AlsoAfterAFailedFirstTry()
+	{
+		TestSetup.ToTitle();
+		var seen = new System.Collections.Generic.List<string>();
+		CouponID.Instance.DeleteBecomeUserID();
+		CouponID.Instance.getUserID(() => seen.Add(CouponID.Instance.UserID));
+		GameHost.Wait(1f);
+
+		CouponID.Instance.DeleteBecomeUserID();
+		Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "");	// the first try fails, the retry reaches the server
+		try { CouponID.Instance.getUserID(() => seen.Add(CouponID.Instance.UserID)); }
+		finally { GameServer.Start(); }
+		GameHost.Wait(1f);
+		Assert.Equal(2, seen.Count);
+		Assert.DoesNotContain("", seen);
+	}
+
+	[Fact]
 	public void OnlyTwelveCharacterCodesAreReformatted()
 	{
 		TestSetup.FirstRun();

@@ -18,7 +18,7 @@ public class HelperTests
 	[Fact]
 	public void AnimatedValuesReachTheirRenderersAndBars()
 	{
-		GameObject go = Obj(typeof(CanvasRenderer), typeof(Scrollbar), typeof(AnimatedAlphaGroup), typeof(AnimatedColor), typeof(AnimatedScrollbarValue));
+		GameObject go = Obj(typeof(CanvasRenderer), typeof(Scrollbar), typeof(AnimatedColor), typeof(AnimatedAlphaGroup), typeof(AnimatedScrollbarValue));
 		CanvasRenderer r = go.GetComponent<CanvasRenderer>();
 		go.GetComponent<AnimatedAlphaGroup>().renders = new[] { r };
 		go.GetComponent<AnimatedColor>().renders = new[] { r };

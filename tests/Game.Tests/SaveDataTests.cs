@@ -91,6 +91,23 @@ public class SaveDataTests
         AssertAll(Restart());
     }
 
+    public class Note { public string text; public int count; }
+
+    [Fact]
+    public void AnUnsetStringOfAClassOrATableRowIsSavedAndReadBackUnset()
+    {
+        Fresh();
+        new SaveDataType.mClass<Note>("note").setClass(new Note { count = 2 });
+        new SaveDataType.mClassTable<Note>("notes", "noteKeys").addItem("a", new Note { count = 3 });
+
+        var note = new SaveDataType.mClass<Note>("note");
+        note.load();
+        Assert.Equal((null, 2), (note.getClass().text, note.getClass().count));
+        var notes = new SaveDataType.mClassTable<Note>("notes", "noteKeys");
+        notes.load();
+        Assert.Equal((null, 3), (notes["a"].text, notes["a"].count));
+    }
+
     [Fact]
     public void TamperedValueReadsAsAbsent()
     {

@@ -95,6 +95,19 @@ public class StoryTests
 		Assert.Equal("main > myroom", Scenes());
 		Assert.Equal("normalEp_3", Data.MainChapterKey.data);
 		Assert.NotNull(Open<reviewPopup>());
+
+		// a cover without its optional caption object; a step queued while the flow's UI ends runs at the next end
+		CoverManager.setCover(FlowManager.STORYTYPE.NmEpisode, 3, SceneList.story);
+		CoverManager cover = new GameObject("cover").AddComponent<CoverManager>();
+		cover.titleText = new GameObject("titleText").AddComponent<UnityEngine.UI.Text>();
+		cover.coverImg = new GameObject("coverImg").AddComponent<UnityEngine.UI.Image>();
+		GameHost.Wait(0.1f);
+		Assert.Equal("서당의 비밀", cover.titleText.text);
+		bool next = false;
+		FlowManager.Instance.OnEndUI = () => FlowManager.Instance.OnEndUI += () => next = true;
+		FlowManager.Instance.EndUI();
+		FlowManager.Instance.EndUI();
+		Assert.True(next);
 	}
 
 	[Fact]
@@ -232,6 +245,16 @@ public class StoryTests
 		Assert.Equal("미공개 인터뷰입니다.", Line());
 		Next(2);
 		Assert.Equal("main > album", Scenes());
+
+		// opened by name from another controller in a new session: the share posts and gives its reward
+		Title();
+		AndroidTwitterManager.Instance.AuthenticateUser();
+		gold = Data.Gold.data;
+		illustSharePopup share = MasterPopUpManager.Instance.popupPool.OfType<illustSharePopup>().Single();
+		share.setIllustSharePopup("illust_sp_2", "#청학동청년들", 30);
+		MasterPopUpManager.Instance.openPopUp(share);
+		Click("twitBtn");
+		Assert.Equal(gold + 30, Data.Gold.data);
 	}
 
 	[Fact]
@@ -337,6 +360,10 @@ public class StoryTests
 		Choice choice = Open<Choice>();
 		Assert.Equal(new[] { true, false, false }, choice.ChoiceBtns.Select(b => b.btn.interactable).ToArray());
 		Assert.False(choice.AnswerBtn.activeSelf);
+
+		// the sheet is owned: a choice without like points is never the answer
+		choice.setChoice(new[] { new Choice.ChoiceMetaData(3, Choice.ChoiceType.NORMAL, "음…", 4, ""), new Choice.ChoiceMetaData(4, Choice.ChoiceType.NORMAL, "네!", 4, "5") });
+		Assert.Equal(new[] { false, true, false }, choice.ChoiceBtns.Select(b => b.btn.interactable).ToArray());
 	}
 
 	[Fact]

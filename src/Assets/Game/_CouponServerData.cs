@@ -15,8 +15,10 @@ public class CouponServerData {
     /// 서버 통신을 통해 받아오는 JSON Data "보상" 리스트 Parse
     /// </summary>
     public CouponServerData(JSONObject json) {
-        if (json["data"].list==null) {
+        if (json["data"] == null || json["data"].list==null) {
             UnityEngine.Debug.Log(" json [data].list is null");
+            data = new CouponServerData.Reward[0];
+            return;
         }
 
         List<JSONObject> list = json["data"].list;

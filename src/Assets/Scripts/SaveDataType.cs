@@ -270,7 +270,7 @@ namespace SaveDataType
                 }
                 sb.Append(_field[i].Name);
                 sb.Append(standard.splitStr1);
-                sb.Append(_field[i].GetValue(_data).ToString());
+                sb.Append((_field[i].GetValue(_data) ?? standard.nullStr).ToString());
             }
             var result = sb.ToString();
             MD5Prefs.mSetString(_key, result);
@@ -278,7 +278,7 @@ namespace SaveDataType
 
         public void load(T defaultValue = null)
         {
-            _defaultValue = defaultValue;
+            _defaultValue = defaultValue ?? new T();
             if (MD5Prefs.mHasKey(_key))
             {
                 string result = MD5Prefs.mGetString(_key);
@@ -292,7 +292,7 @@ namespace SaveDataType
                         {
                             if (value[0] == _field[j].Name)
                             {
-                                standard.SetValue(_data, value[1], null, _field[j]);
+                                standard.SetValue(_data, value[1] != standard.nullStr ? value[1] : null, null, _field[j]);
                             }
                         }
                     }
@@ -392,7 +392,7 @@ namespace SaveDataType
                     }
                     data.Append(_field[i].Name);
                     data.Append(standard.splitStr1);
-                    data.Append(_field[i].GetValue(_data[dataKey]).ToString());
+                    data.Append((_field[i].GetValue(_data[dataKey]) ?? standard.nullStr).ToString());
                 }
             }
             if (table.Length > 0) table.Remove(0, standard.splitStr1.Length);
@@ -426,7 +426,7 @@ namespace SaveDataType
                             {
                                 if (value[0] == _field[k].Name)
                                 {
-                                    standard.SetValue(t, value[1], null, _field[k]);
+                                    standard.SetValue(t, value[1] != standard.nullStr ? value[1] : null, null, _field[k]);
                                 }
                             }
                         }

@@ -6,7 +6,7 @@ public class AnimatedColor : MonoBehaviour {
     public CanvasRenderer[] renders;//색변경할 캔버스 렌더러리스트
     public Color color = Color.white;
 
-    private Color _lastColor = Color.black;
+    private Color _lastColor = new Color(-1f, -1f, -1f, -1f);
 
     private void LateUpdate()
     {

@@ -647,7 +647,7 @@ public class ShopManager : Singleton<ShopManager> {
 				}
 			}
 		}
-		if(Singleton<ShopManager>.Instance.adjustItemTable.ContainsKey(itemID)) {
+		if(Singleton<ShopManager>.Instance.adjustItemTable != null && Singleton<ShopManager>.Instance.adjustItemTable.ContainsKey(itemID)) {
 			AdjustEvent adjust = new AdjustEvent(Singleton<ShopManager>.Instance.adjustItemTable[itemID].code);
 			Adjust.trackEvent(adjust);
 		}

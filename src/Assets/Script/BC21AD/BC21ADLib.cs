@@ -189,7 +189,7 @@ public class BC21ADLib : MonoBehaviour {
 		} else {
 			var www = new WWW(url);
 		    yield return www;
-			if(www.responseHeaders["STATUS"].Contains("200") == false) print("STATUS=" + www.responseHeaders["STATUS"]);
+			if(www.responseHeaders.ContainsKey("STATUS") && www.responseHeaders["STATUS"].Contains("200") == false) print("STATUS=" + www.responseHeaders["STATUS"]);
 		    if (www.error == null && www.texture != null && www.responseHeaders.Count > 0 && www.responseHeaders["STATUS"].Contains("200")) {
 				ri.texture = www.texture;
 				SaveFile(www.texture, fileName);
@@ -244,9 +244,11 @@ public class BC21ADLib : MonoBehaviour {
 		yield return www;
 		if(www.error != null) {
 			Debug.LogError(www.error);
+			www.Dispose();
 			yield break;
 		}
 		json = new JSONObject(www.text);
+		www.Dispose();
 		switch(type) {
 			case ADType.front:
 			case ADType.mid:
@@ -337,6 +339,7 @@ public class BC21ADLib : MonoBehaviour {
 				UpdateUIEnd();
 				break;
 			case ADType.ingame:
+				if(adInfo == null || adInfo.Length == 0) yield break;
 				yield return StartCoroutine(CachingImg(adInfo[0].imageURL, icon[1].transform.GetChild(0).GetComponent<RawImage>()));
 				icon[1].SetActive(true);
 				icon[1].transform.GetChild(0).localPosition = ingameADPos;
@@ -348,6 +351,7 @@ public class BC21ADLib : MonoBehaviour {
 	}
 	
 	void UpdateUIEnd() {
+		if(adInfo == null || adInfo.Length == 0) return;
 		if(domain != Domain._1SEC) {
 			StartCoroutine(CachingImg(adInfo[0].graphicImageURL, endGraphicImage[(int)orientation]));
 			endGraphicImage[(int)orientation].GetComponent<Button>().onClick.RemoveAllListeners();
@@ -438,7 +442,7 @@ public class BC21ADLib : MonoBehaviour {
 	}
 	
 	public void UpdateIconADList(Vector2 v2) {
-		if(isLodingList) return;
+		if(isLodingList || adInfo == null || adInfo.Length == 0) return;
 		switch(adInfo[0].type) {
 			case ADType.icon:
 				if(v2.x >= 1) StartCoroutine(UpdateIconADList(iconParent));
@@ -463,6 +467,7 @@ public class BC21ADLib : MonoBehaviour {
 		texClone.SetPixels(0, 0, tex.width, tex.height, tex.GetPixels());
 		texClone.Apply();
 		byte[] bytes = texClone.EncodeToPNG ();
+		Destroy(texClone);
 		System.IO.File.WriteAllBytes(cachePath + fileName, bytes);
 	}
 	

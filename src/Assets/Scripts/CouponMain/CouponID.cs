@@ -45,6 +45,7 @@ public partial class CouponID : Singleton<CouponID> {
 
     public void getUserID(UnityEngine.Events.UnityAction callback) {
         StopAllCoroutines();
+        getUserIDRetry = 0;
         StartCoroutine(getUserID_process(callback));
     }
 
@@ -55,13 +56,16 @@ public partial class CouponID : Singleton<CouponID> {
             yield return www;
 
             JSONObject json = WasPHP.GetJsonFromWWW(www);
+            www.Dispose();
             getUserIDSuccess = GetUserID(json);
+            if (getUserIDSuccess && SuccessCallback != null)
+                SuccessCallback();
         }
         finally {
             if (!getUserIDSuccess) {
                 if (getUserIDRetry < retryTime) {
                     getUserIDRetry++;
-                    StartCoroutine(getUserID_process());
+                    StartCoroutine(getUserID_process(SuccessCallback));
                 }
                 else {
                     Debug.LogError("CouponID getUserID. over retry");

@@ -33,5 +33,6 @@ public class CouponManager : Singleton<CouponManager>
         else if (OnFailed != null) {
             OnFailed(json["result"].str, json["desc"].str);
         }
+        www.Dispose();
     }
 }

@@ -78,12 +78,12 @@ public class CoverManager : mScene
         if (CoverData.ContainsKey(key))
         {
             StoryCoverData data = CoverData[key];
-            if (data.caption != string.Empty)
+            if (data.caption != string.Empty && caption != null)
             {
                 captionText.text = data.caption;
                 caption.SetActive(true);
             }
-            else
+            else if (caption != null)
                 caption.SetActive(false);
 
             titleText.text = data.titleText;

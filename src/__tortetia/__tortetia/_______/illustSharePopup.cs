@@ -58,6 +58,8 @@ public class illustSharePopup : mLayer
     public void setIllustSharePopup(string illustName, string shareMent, int reward, bool isReplay = false)
     {
         IllustName = illustName;
+        if (_data == null || _data.resName != illustName)
+            _data = XmlParser.Read<IllustData>(commonDataPath + "illust_data").Find(d => d.resName == illustName);
         Singleton<DataTable>.Instance.UnlockIllustList.addItem(illustName);
         twitBtn.SetActive(!Singleton<DataTable>.Instance.SharedIllustList.ContainsItem(illustName));
 

@@ -35,5 +35,6 @@ public class TimeManager : Singleton<TimeManager>
         else {
             Debug.LogError("TimeManager : no server time. " + www.error);
         }
+        www.Dispose();
     }
 }

@@ -20,6 +20,7 @@ public class TimeEventManager : Singleton<TimeEventManager>
 		yield return www;
 
 		JSONObject json = WasPHP.GetJsonFromWWW(www);
+		www.Dispose();
 		if (json == null)
 			yield break;
 

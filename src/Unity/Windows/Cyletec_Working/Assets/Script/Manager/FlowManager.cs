@@ -255,8 +255,9 @@ public class FlowManager : Singleton<FlowManager> {
 		//ui 꺼지는 타이밍 끝
 		if (Singleton<FlowManager>.Instance.OnEndUI != null)
 		{
-			Singleton<FlowManager>.Instance.OnEndUI.Invoke();
+			UnityAction onEndUI = Singleton<FlowManager>.Instance.OnEndUI;
 			Singleton<FlowManager>.Instance.OnEndUI = null;
+			onEndUI.Invoke();
 		}
 	}
 

@@ -15,7 +15,7 @@ public class CaptionFx : MonoBehaviour {
 		gameObject.SetActive(false);
 		GameObject g = Resources.Load<GameObject>(commonPath + resName);
 		if(g != null){
-			captionObj = (GameObject)Instantiate(g);
+			captionObj = Instantiate(g);
 
 			captionObj.transform.SetParent(obj,false);
 			if(storyCh.characters[pos] != null){

@@ -279,7 +279,7 @@ public class Choice : MonoBehaviour
 			}
 		}
 		for(int i=0; i < ChoiceBtns.Count; ++i){
-			ChoiceBtns[i].btn.interactable = i != answerIdx ? false : true;
+			ChoiceBtns[i].btn.interactable = i == answerIdx;
 		}
 	}
 

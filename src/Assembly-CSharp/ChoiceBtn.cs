@@ -20,8 +20,7 @@ public class ChoiceBtn : MonoBehaviour {
 		label.text = data.text;
 
 		//데이터 타입에 따른 뷰설정.
-		Sprite sp = null;
-		sp = bgRes[(int)data.choiceType];
+		Sprite sp = bgRes[(int)data.choiceType];
 
 		bg.overrideSprite = sp;
 		CostObj.SetActive(false);

@@ -140,8 +140,7 @@ public class ResourceSceneManager : mScene
 	}
 	
 	Sprite ImageLoad(string imgName, string subFolder = "") {
-		string REAL_PATH = string.Empty;
-		REAL_PATH = string.Format("{0}{1}{2}", commonResPath, subFolder, imgName);
+		string REAL_PATH = string.Format("{0}{1}{2}", commonResPath, subFolder, imgName);
 		return Resources.Load<Sprite> (REAL_PATH);
 	}
 

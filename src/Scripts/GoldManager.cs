@@ -53,13 +53,13 @@ public class GoldManager : MonoBehaviour
     /**비디오뷰 완료시 호출*/
     private void rewardVideo()
     {
-        gainGold(int.Parse("150"), false);
+        gainGold(150, false);
 
         StartCoroutine(rewardVideoUI());  
     }
     private IEnumerator rewardVideoUI()
     {   yield return new WaitForEndOfFrame();
-        Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setGoldRewardPopup(int.Parse("150")));
+        Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setGoldRewardPopup(150));
     }
 
 	//인앱프로세싱 끝날때 호출

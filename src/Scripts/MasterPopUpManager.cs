@@ -49,7 +49,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager>
         }
         else
         {
-            obj = Instantiate(Resources.Load<GameObject>("popup/" + popupName)) as GameObject;
+            obj = Instantiate(Resources.Load<GameObject>("popup/" + popupName));
             
             Transform targetRoot = (SceneUIRoot != null) ? SceneUIRoot : UIroot;
 

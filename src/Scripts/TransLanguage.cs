@@ -61,7 +61,7 @@ public class TransLanguage : MonoBehaviour
 	{
 		TextKey = textKey;
 
-		string str = TransLanguageManager.Instance.textDataTable[TextKey].text ;;
+		string str = TransLanguageManager.Instance.textDataTable[TextKey].text ;
 		
 		textLabel.text = str;
 	}

@@ -38,8 +38,7 @@ public class TransLanguageManager : Singleton<TransLanguageManager>
 			textDataTable.Clear();
 		}
 
-		int idx = (int)language;
-		languageDataFile langData = (languageDataFile)idx;
+		languageDataFile langData = (languageDataFile)language;
 		var values = XmlParser.Read<TransLanguage.TranslateData>(commonDataPath + langData.ToString(),false,false);
 		for (int i = 0; i < values.Count; i++)
 		{

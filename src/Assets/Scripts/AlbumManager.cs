@@ -139,27 +139,23 @@ public class AlbumManager : mScene
 
     private Sprite loadIllustPicture(int picNum, int bIdx, bool isLock)
     {
-        string empty = string.Empty;
-        empty = ((!isLock) ? ("picture_p16_" + picNum + "_" + (bIdx + 1)) : ("picture_p16_1_" + (bIdx + 1) + "_lock"));
-        return ImageLoad(empty, folder[bIdx]);
+        string imgName = (!isLock) ? ("picture_p16_" + picNum + "_" + (bIdx + 1)) : ("picture_p16_1_" + (bIdx + 1) + "_lock");
+        return ImageLoad(imgName, folder[bIdx]);
     }
 
     private Sprite ImageLoad(string imgName, string subFolder = "")
     {
-        string empty = string.Empty;
-        empty = commonResPath + subFolder + imgName;
-        return Resources.Load<Sprite>(empty);
+        return Resources.Load<Sprite>(commonResPath + subFolder + imgName);
     }
 
     public void IllustClick(int idx)
     {
         int boyNum = curPage + 1;
-        int num = idx;
-        if (num != 0)
+        if (idx != 0)
         {
-            if (num != 1)
+            if (idx != 1)
             {
-                if (num != 2)
+                if (idx != 2)
                 {
                     Debug.LogError("AlbumManager IllustClick idx error. : " + idx);
                 }
@@ -183,15 +179,15 @@ public class AlbumManager : mScene
 
     private void SecretInterviewUpdate(int bIdx)
     {
-        bool flag = Singleton<DataTable>.Instance.IsOpenSecretInterview[bIdx];
-        light.SetActive(flag);
+        bool isOpen = Singleton<DataTable>.Instance.IsOpenSecretInterview[bIdx];
+        light.SetActive(isOpen);
         tip.SetActive(false);
     }
 
     public void OnSecretInterviewClick()
     {
-        bool flag = Singleton<DataTable>.Instance.IsOpenSecretInterview[curPage];
-        if (flag)
+        bool isOpen = Singleton<DataTable>.Instance.IsOpenSecretInterview[curPage];
+        if (isOpen)
         {
             goSecretInterview(curPage);
         }

@@ -48,11 +48,7 @@ public class LoginPopup : mLayer
     {
         string mes = "게스트로 시작하시면 \n게임 및 데이터를 삭제하실 때,\n구매 내역 등 게임과 관련된 모든 정보가\n함께 <color=red>삭제</color>되어 복구할 수 없습니다.";		//로그인 하시라는 문구 출력
         string btnName = "구글로 시작";
-        int type = (int)ChoicePopup.BtnType.Google;
-
-        btnName = "구글로 시작";
-        type = (int)ChoicePopup.BtnType.Google;
-        Singleton<MasterPopUpManager>.Instance.openPopUp((ChoicePopup)Singleton<MasterPopUpManager>.Instance.setChoicePopup(loginBtnClick, mes, btnName, "게스트로 시작", guestLogin, (ChoicePopup.BtnType)type));
+        Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setChoicePopup(loginBtnClick, mes, btnName, "게스트로 시작", guestLogin, ChoicePopup.BtnType.Google));
     }
 
     void guestLogin()	//게스트로 시작하겠습니다 누르면 메인으로 이동
@@ -83,7 +79,7 @@ public class LoginPopup : mLayer
         string saveDate = Description;
         string message = string.Format("{0}\n위 시간에 저장된 게임 데이터가 있습니다.\n데이터를 불러 오시겠습니까?\n\n<size=18>(아니오 선택 시, 저장된 데이터를 초기화 하고 새로 시작합니다)</size>", saveDate);
 
-        Singleton<MasterPopUpManager>.Instance.openPopUp((ChoicePopup)Singleton<MasterPopUpManager>.Instance.setChoicePopup(delegate
+        Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setChoicePopup(delegate
         {
             Singleton<DataTable>.Instance.setAllData(stringData);		//string으로 저장되어 있던 데이터 불러오기
             PlayerPrefs.SetInt("PlPrf_Data_CloudLogin_Flag", 1);		//클라우드 사용합시다!

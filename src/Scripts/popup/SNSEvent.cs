@@ -43,7 +43,7 @@ public class SNSEvent : MonoBehaviour
             buttonSetup(SNSShareBtn[i]);
 
         for (int i = 0; i < SNSRewardText.Length; i++)
-            SNSRewardText[i].text = "+"+ "150";
+            SNSRewardText[i].text = "+150";
     }
 
     void buttonSetup(Button button)
@@ -108,7 +108,7 @@ public class SNSEvent : MonoBehaviour
     void shareComplete(int btnIdx)      // 공유보상 획득 + 갱신
     {
         Singleton<DataTable>.Instance.IsCompleteSNSEvent[btnIdx] = true;
-        GoldManager.gainGold(int.Parse("150"), true);
+        GoldManager.gainGold(150, true);
     }
 
     void updateShareBtn(int btnIdx)      // 버튼이 아직 남았는지 체크 & 버튼 상태 표시 갱신
@@ -132,7 +132,7 @@ public class SNSEvent : MonoBehaviour
     IEnumerator GoldRewardUI()                              // 보상 팝업 생성
     {
         yield return new WaitForEndOfFrame();
-        Singleton<MasterPopUpManager>.Instance.openPopUp((GoldRewardPopup)Singleton<MasterPopUpManager>.Instance.setGoldRewardPopup(int.Parse("150")));
+        Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setGoldRewardPopup(150));
     }
 
     void ShareTwit()
@@ -156,14 +156,14 @@ public class SNSEvent : MonoBehaviour
         Debug.Log("OnTwitterAuth : " + res.IsSucceeded);
         if (res.IsSucceeded)
         {
-            Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup("앱 인증 성공.\n다시 시도해 주세요."));
+            Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup("앱 인증 성공.\n다시 시도해 주세요."));
         }
         else
         {
             if(SA_Singleton<AndroidTwitterManager>.Instance.IsAuthed)
                 SA_Singleton<AndroidTwitterManager>.Instance.LogOut();          // 토큰은 얻었지만 트윗 post에 실패. 재 인증 필요
 
-            Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup("앱 인증 실패.\n다시 시도해 주세요."));
+            Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup("앱 인증 실패.\n다시 시도해 주세요."));
         }
     }
 
@@ -177,7 +177,7 @@ public class SNSEvent : MonoBehaviour
             if (SA_Singleton<AndroidTwitterManager>.Instance.IsAuthed)
                 SA_Singleton<AndroidTwitterManager>.Instance.LogOut();
 
-            Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup("포스팅 실패.\n다시 시도해 주세요."));
+            Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup("포스팅 실패.\n다시 시도해 주세요."));
         }
     }
 
@@ -188,7 +188,7 @@ public class SNSEvent : MonoBehaviour
             TwitOnShared();
         else
         {
-            Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup("아이폰 설정에서 트위터 계정을 확인해주세요."));
+            Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup("아이폰 설정에서 트위터 계정을 확인해주세요."));
         }
     }
 

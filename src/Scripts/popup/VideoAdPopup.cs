@@ -14,7 +14,7 @@ public class VideoAdPopup : mLayer
 
     public void setVideoAdPopup()
     {
-        goldText.text = "+"+"150";
+        goldText.text = "+150";
     }
 
     public void ShowVideoClick()

@@ -30,7 +30,7 @@ public class couponPopup : mLayer
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
 			if (Singleton<CouponID>.Instance.UserID == string.Empty) {
 				string msg = "통신이 실패 하였습니다. 잠시 후 다시 시도해 주세요.";
-				Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup(msg));
+				Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup(msg));
 			}
 			else {
 				Singleton<CouponManager>.Instance.CouponCheck(CodeCheck(couponCode));
@@ -38,7 +38,7 @@ public class couponPopup : mLayer
 		}
 		else {
 			string msg = "네트워크 환경이 원활하지 않습니다.";
-			Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup(msg));
+			Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup(msg));
 		}
         Singleton<baseObj>.Instance.playBtnSound(BtnSoundType.button);
     }
@@ -108,7 +108,7 @@ public class couponPopup : mLayer
 			GoldManager.gainGold (getGold, true);
 
 			Singleton<MasterPopUpManager>.Instance.waitPopUp(
-				(CouponRewardPopup)Singleton<MasterPopUpManager>.Instance.setCouponRewardPopup("쿠폰 보상", CouponRewardPopup.RewardType.GoldReward, "축하합니다!\n보상이 지급되었습니다.", getGold.ToString()));
+				Singleton<MasterPopUpManager>.Instance.setCouponRewardPopup("쿠폰 보상", CouponRewardPopup.RewardType.GoldReward, "축하합니다!\n보상이 지급되었습니다.", getGold.ToString()));
 			break;
 		//pre order
 		case 0x0001:
@@ -125,7 +125,7 @@ public class couponPopup : mLayer
 			}
 
 			GoldManager.gainGold (getAll, true);
-			Singleton<MasterPopUpManager>.Instance.waitPopUp((CouponRewardPopup)Singleton<MasterPopUpManager>.Instance.setCouponRewardPopup("사전예약 보상", CouponRewardPopup.RewardType.PreOrderReward, "축하합니다!\n보상이 지급되었습니다.", string.Empty));
+			Singleton<MasterPopUpManager>.Instance.waitPopUp(Singleton<MasterPopUpManager>.Instance.setCouponRewardPopup("사전예약 보상", CouponRewardPopup.RewardType.PreOrderReward, "축하합니다!\n보상이 지급되었습니다.", string.Empty));
 			break;
 		//item
 		default:
@@ -140,7 +140,7 @@ public class couponPopup : mLayer
 
 				if (type != ShopManager.ITEMTYPE.premium_gold) {
 					Singleton<MasterPopUpManager>.Instance.waitPopUp (
-						(CouponRewardPopup)Singleton<MasterPopUpManager>.Instance.setCouponRewardPopup ("쿠폰 보상", CouponRewardPopup.RewardType.ItemReward, "축하합니다!\n보상이 지급되었습니다.", itemID));
+						Singleton<MasterPopUpManager>.Instance.setCouponRewardPopup ("쿠폰 보상", CouponRewardPopup.RewardType.ItemReward, "축하합니다!\n보상이 지급되었습니다.", itemID));
 				}
 			}
 			else {
@@ -181,7 +181,7 @@ public class couponPopup : mLayer
 			break;
 		}
 
-		Singleton<MasterPopUpManager>.Instance.openPopUp((OkPopUpManager)Singleton<MasterPopUpManager>.Instance.setOkPopup(msg));
+		Singleton<MasterPopUpManager>.Instance.openPopUp(Singleton<MasterPopUpManager>.Instance.setOkPopup(msg));
 
 		EndLayer ();
 	}

@@ -39,7 +39,7 @@ public class illustSharePopup : mLayer
 
     void Awake()
     {
-        illust._OnTouch = new UnityEngine.Events.UnityAction(OnScreenTouch);
+        illust._OnTouch = OnScreenTouch;
     }
 
     void OnEnable()

@@ -25,7 +25,7 @@ public class reviewPopup : mLayer
 
     public void setReviewPopup(int idx)
     {
-        List<ReviewPopupData> XmlRawData = XmlParser.Read<ReviewPopupData>(commonDataPath + "review_data"); ;
+        List<ReviewPopupData> XmlRawData = XmlParser.Read<ReviewPopupData>(commonDataPath + "review_data");
         if (XmlRawData != null && idx < XmlRawData.Count)
         {
             _data = XmlRawData[idx];

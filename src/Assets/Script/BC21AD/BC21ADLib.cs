@@ -239,7 +239,7 @@ public class BC21ADLib : MonoBehaviour {
 		form.AddField("code", code);
 		form.AddField("appCode", Singleton<PelraRaPlugin>.Instance.getAppCode());
 		if(type == ADType.alert && domain == Domain._1SEC) form.AddField("type", "AlertGraphicCPM");
-		else form.AddField("type", (int)type >= (int)ADType.icon ? CPMType.AppsCPM.ToString() : ((CPMType)type).ToString());
+		else form.AddField("type", type >= ADType.icon ? CPMType.AppsCPM.ToString() : ((CPMType)type).ToString());
 		WWW www = new WWW(url, form);
 		yield return www;
 		if(www.error != null) {

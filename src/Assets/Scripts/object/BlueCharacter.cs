@@ -156,7 +156,7 @@ public class Character : MonoBehaviour
         {
             if (UseAssetBundle)
             {
-                string imageName = string.Format("{0}_eyebrow_{1}", folders[chIdx], fNumber); ;
+                string imageName = string.Format("{0}_eyebrow_{1}", folders[chIdx], fNumber);
                 partsTable[PartsName.eyebrow.ToString()].overrideSprite = loadBundleImage(imageName);
             }
             else

@@ -4,11 +4,9 @@ public class dog1 : Character {
 
     public override void setFace(int fNumber)
     {
-        int fNum = fNumber;
-
         string imageName = string.Empty;
 
-        if (fNum == 1)//dog_body_1
+        if (fNumber == 1)//dog_body_1
         {
             imageName = "dog_body_1";
             partsTable[PartsName.face.ToString()].gameObject.SetActive(false);
@@ -20,7 +18,7 @@ public class dog1 : Character {
         }
         else
         {
-            base.setFace(fNum - 1);
+            base.setFace(fNumber - 1);
             imageName = "dog_body_1";
             partsTable[PartsName.face.ToString()].gameObject.SetActive(true);
         }

@@ -15,15 +15,13 @@ public class CoupleItem : EquipItemManager
 	{
 		UpdateItemState();
 		
-		ShopManager shopManager = Singleton<ShopManager>.Instance;
-		shopManager.OnItemUpdate += UpdateItemState;
+		Singleton<ShopManager>.Instance.OnItemUpdate += UpdateItemState;
 	}
 	void OnDisable()
 	{
 		if( Singleton<ShopManager>.Instance != null )
 		{
-			ShopManager shopManager = Singleton<ShopManager>.Instance;
-			shopManager.OnItemUpdate -= UpdateItemState;
+			Singleton<ShopManager>.Instance.OnItemUpdate -= UpdateItemState;
 		}
 	}
 	

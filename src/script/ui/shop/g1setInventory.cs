@@ -11,15 +11,13 @@ public class g1SetInventory : MonoBehaviour
 	
 	void OnEnable()
 	{
-		ShopManager shopManager = Singleton<ShopManager>.Instance;
-		shopManager.OnItemUpdate += UpdateItemState;
+		Singleton<ShopManager>.Instance.OnItemUpdate += UpdateItemState;
 	}
 	void OnDisable()
 	{
 		if( Singleton<ShopManager>.Instance != null )
 		{
-			ShopManager shopManager = Singleton<ShopManager>.Instance;
-			shopManager.OnItemUpdate -= UpdateItemState;
+			Singleton<ShopManager>.Instance.OnItemUpdate -= UpdateItemState;
 		}
 	}
 	

@@ -23,16 +23,14 @@ public class Charisma : MonoBehaviour
 	
 	void OnEnable()
 	{
-		ShopManager shopManager = Singleton<ShopManager>.Instance;
-		shopManager.OnCharismaUpdate += setCharisma;
+		Singleton<ShopManager>.Instance.OnCharismaUpdate += setCharisma;
 		setCharisma(Singleton<ShopManager>.Instance.nowCharisma);
 	}
 	void OnDisable()
 	{
 		if( Singleton<ShopManager>.Instance != null )
 		{
-			ShopManager shopManager = Singleton<ShopManager>.Instance;
-			shopManager.OnCharismaUpdate -= setCharisma;
+			Singleton<ShopManager>.Instance.OnCharismaUpdate -= setCharisma;
 		}
 	}
 }

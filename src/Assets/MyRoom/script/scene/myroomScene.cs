@@ -228,8 +228,6 @@ public class MyroomManager : mScene {
 	void TimeEventReward(DataServerEvent.Reward reward , string eventName)
 	{
 		int rewardIdx = reward.compIdx;
-		int rewardCnt = reward.compCnt;
-		string rewardDesc = reward.compDesc;
 		if( rewardIdx == 0 )
 		{
 			int gold = reward.compCnt;

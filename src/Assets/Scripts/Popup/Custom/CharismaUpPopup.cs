@@ -44,7 +44,7 @@ public class CharismaUpPopup : mLayer
 
     void OnProgAniTimeChange(float normalTime)
     {
-        numberLabel.text = string.Format("+{0}", (int)((float)_increase * normalTime));    //수치 조절
+        numberLabel.text = string.Format("+{0}", (int)(_increase * normalTime));    //수치 조절
     }
 
     void OnProgAniProgressChange(float value)

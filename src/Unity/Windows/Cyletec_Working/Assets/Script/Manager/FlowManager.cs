@@ -63,9 +63,8 @@ public class FlowManager : Singleton<FlowManager> {
 
 	void OnEnable()
 	{
-		DataTable dataTable = Singleton<DataTable>.Instance;
 		//데이터 로드 끝났을때 재설정
-		dataTable.OnDataLoaded += setCurData;
+		Singleton<DataTable>.Instance.OnDataLoaded += setCurData;
 	}
 
 	void OnDisable()
@@ -73,8 +72,7 @@ public class FlowManager : Singleton<FlowManager> {
 		//AppCore의 FlowManager가 꺼지기 전에 Singleton이 파괴될 수 있음
 		if (Singleton<DataTable>.Instance != null)
 		{
-			DataTable dataTable = Singleton<DataTable>.Instance;
-			dataTable.OnDataLoaded -= setCurData;
+			Singleton<DataTable>.Instance.OnDataLoaded -= setCurData;
 		}
 	}
 
@@ -535,7 +533,7 @@ public class FlowManager : Singleton<FlowManager> {
 			{
 				//get point
 				Singleton<DataTable>.Instance.IsCompleteNmDate[bIdx] = true;
-				int bPoint = int.Parse("10");
+				int bPoint = 10;
 				Singleton<DataTable>.Instance.BoyLikeScores.addPoint(bIdx, bPoint);
 				commonMethod.CloudSaveAllData();					
 
@@ -572,7 +570,7 @@ public class FlowManager : Singleton<FlowManager> {
 				if (!Singleton<DataTable>.Instance.IsCompleteSpDate[coupleItem.field.targetBIdx])
 				{
 					Singleton<DataTable>.Instance.IsCompleteSpDate[coupleItem.field.targetBIdx] = true;
-					int bPoint = int.Parse("35");
+					int bPoint = 35;
 					Singleton<DataTable>.Instance.BoyLikeScores.addPoint(coupleItem.field.targetBIdx, bPoint);
 					commonMethod.CloudSaveAllData();					
 

@@ -28,8 +28,8 @@ public class datePopup : mLayer
     public void setDatePopup(int bIdx)
     {
         curBIdx = bIdx;
-        List<datePopupData> bioDatalist = XmlParser.Read<datePopupData>( commonDataPath +"datepopup_data");
-        datePopupData sdata = bioDatalist[bIdx];
+        List<datePopupData> dataList = XmlParser.Read<datePopupData>( commonDataPath +"datepopup_data");
+        datePopupData sdata = dataList[bIdx];
 
         ChPool.UnUseAllCharacter();
         Character ch = ChPool.UseCharacter(chPos, Singleton<CharacterManager>.Instance.getChIdx(bIdx));

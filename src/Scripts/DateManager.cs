@@ -18,13 +18,13 @@ public class DateManager : mScene
 		if(startBIdx <0)
 		{
 			startBIdx = 0;
-			List<ShopManager.CoupleLookMetaData> cploolList = Singleton<ShopManager>.Instance.coupleLookMetaData;
-			for(int i=0; i<cploolList.Count;i++)
+			List<ShopManager.CoupleLookMetaData> coupleLookList = Singleton<ShopManager>.Instance.coupleLookMetaData;
+			for(int i=0; i<coupleLookList.Count;i++)
 			{
-				int bChidx = Singleton<CharacterManager>.Instance.getChIdx(cploolList[i].field.targetBIdx);
-				if(Singleton<CharacterManager>.Instance.isCharacterEquip(0,cploolList[i].item.ID)&&Singleton<CharacterManager>.Instance.isCharacterEquip(bChidx,cploolList[i].item.ID))
+				int bChidx = Singleton<CharacterManager>.Instance.getChIdx(coupleLookList[i].field.targetBIdx);
+				if(Singleton<CharacterManager>.Instance.isCharacterEquip(0,coupleLookList[i].item.ID)&&Singleton<CharacterManager>.Instance.isCharacterEquip(bChidx,coupleLookList[i].item.ID))
 				{
-					startBIdx = cploolList[i].field.targetBIdx;
+					startBIdx = coupleLookList[i].field.targetBIdx;
 				}
 			}
 		}

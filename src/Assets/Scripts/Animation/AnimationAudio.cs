@@ -9,10 +9,10 @@ public class AnimationAudio : MonoBehaviour
 
     public void PlayBGM(string id)
     {
-        AudioObject closer = AudioController.GetCurrentMusic();
-        if (closer != null)
+        AudioObject currentMusic = AudioController.GetCurrentMusic();
+        if (currentMusic != null)
         {
-            if (closer.audioID != id)
+            if (currentMusic.audioID != id)
             {
                 AudioController.PlayMusic(id);
             }

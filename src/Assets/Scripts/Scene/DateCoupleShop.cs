@@ -93,7 +93,7 @@ public class DateCoupleShop :CoupleItem{
         base.setCoupleItem(boyIdx);
 
         ShopManager.CoupleLookMetaData coupleItem = ShopManager.Instance.coupleLookMetaData[boyIdx];
-        bubble.setMent(coupleItem.@field.boyMent);
+        bubble.setMent(coupleItem.field.boyMent);
 
         if (isStart == false)
         {

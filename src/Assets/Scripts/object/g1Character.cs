@@ -14,17 +14,17 @@ public class g1Character : BlueCharacter
 
             if (pName == Character.PartsName.hair)
             {
-                bool isFoundFront = false;
+                bool isFoundBackhair = false;
                 for (int j = 0; j < lookList.Count; j++)
                 {
                     Character.PartsName pName2 = (Character.PartsName)System.Enum.Parse(typeof(Character.PartsName), lookList[j].PartsName);
                     if (pName2 == Character.PartsName.backhair)
                     {
-                        isFoundFront = true;
+                        isFoundBackhair = true;
                     }
                 }
 
-                if (isFoundFront == false)  partsTable[Character.PartsName.backhair.ToString()].gameObject.SetActive(false);
+                if (isFoundBackhair == false)  partsTable[Character.PartsName.backhair.ToString()].gameObject.SetActive(false);
                        
 
             }

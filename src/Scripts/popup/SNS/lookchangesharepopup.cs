@@ -114,10 +114,10 @@ public class lookchangesharepopup : mLayer
 
                 case ShopManager.ITEMTYPE.Couple_Set:
                     ShopManager.CoupleLookMetaData coupleData = Singleton<ShopManager>.Instance.getCoupleLookMetaData(_itemID);
-                    int bIdx = coupleData.@field.targetBIdx;
+                    int bIdx = coupleData.field.targetBIdx;
                     int chIdx = Singleton<CharacterManager>.Instance.getChIdx(bIdx);
                     loadCharacter(chIdx, _itemID, true);
-                    boyMent.setMent(coupleData.@field.boyMent);
+                    boyMent.setMent(coupleData.field.boyMent);
                     boyMent.gameObject.SetActive(true);
 
                     singleObj.SetActive(false);

@@ -13,7 +13,7 @@ public class packageItem : MonoBehaviour
 
     public bool isSoldOut
     {
-        get { return Singleton<DataTable>.Instance.ItemBuyList.ContainsItem(_pData.@field.ID); }
+        get { return Singleton<DataTable>.Instance.ItemBuyList.ContainsItem(_pData.field.ID); }
     }
 
     public string itemID = string.Empty;
@@ -35,16 +35,16 @@ public class packageItem : MonoBehaviour
     {
         _pData = Singleton<ShopManager>.Instance.getPremiumPackageData(itemID);
 
-        Debug.Log("path " + commonResPath + _pData.@field.packageImg);
-        bg.sprite = Resources.Load<Sprite>(commonResPath + _pData.@field.packageImg);
+        Debug.Log("path " + commonResPath + _pData.field.packageImg);
+        bg.sprite = Resources.Load<Sprite>(commonResPath + _pData.field.packageImg);
         Debug.Log("bg.sprite " + bg.sprite);
-        if (_pData.@field.origPrice <= 0)
+        if (_pData.field.origPrice <= 0)
         {
             origPrice.gameObject.SetActive(false);
         }
         else
         {
-            origPrice.text = string.Format("{0:N0}", _pData.@field.origPrice);
+            origPrice.text = string.Format("{0:N0}", _pData.field.origPrice);
         }
         Price.text = string.Format("{0:N0}원", _pData.item.getPrice);
         isInit = true;
@@ -76,7 +76,7 @@ public class packageItem : MonoBehaviour
 
     public void BuyBtnClick()
     {
-        Singleton<BecomeInappManager>.Instance.InappPurchase(_pData.@field.IAP_product_ID);
+        Singleton<BecomeInappManager>.Instance.InappPurchase(_pData.field.IAP_product_ID);
         Singleton<baseObj>.Instance.playBtnSound(BtnSoundType.button);
     }
 

@@ -15,11 +15,11 @@ public class g1Set : EquipItemManager
 		
 		int allCharisma = 0;
 		int allPrice = 0;
-		string[] ss = setItem.partItemIDs;
+		string[] partIDs = setItem.partItemIDs;
 		for( int i = 0; i < setItem.partItemIDs.Length; i++ )
 		{
-			allCharisma	+= Singleton<ShopManager>.Instance.getGHanbokItemMetaData( ss[i] ).field.getCharisma;
-			allPrice += Singleton<ShopManager>.Instance.getGHanbokItemMetaData( ss[i] ).item.getPrice;
+			allCharisma	+= Singleton<ShopManager>.Instance.getGHanbokItemMetaData( partIDs[i] ).field.getCharisma;
+			allPrice += Singleton<ShopManager>.Instance.getGHanbokItemMetaData( partIDs[i] ).item.getPrice;
 		}
 		charisma.text = string.Format("매력도+{0}", allCharisma);
 		OrigPrice.text = allPrice.ToString();

@@ -128,11 +128,11 @@ public class FlowManager : Singleton<FlowManager> {
 		{
 			Singleton<DataTable>.Instance.MainCheckPointKey.data = CheckPointKey = curChapterDatas[0].CheckPointKey;
 		}
-		int getCurCheckPointIdx = getCheckPointIdx(curChapterDatas, CheckPointKey);
+		int curCheckPointIdx = getCheckPointIdx(curChapterDatas, CheckPointKey);
 
 
 		//최종 현재 데이터
-		Singleton<FlowManager>.Instance.curData = curChapterDatas[getCurCheckPointIdx];
+		Singleton<FlowManager>.Instance.curData = curChapterDatas[curCheckPointIdx];
 	}
 
 	//메인 플로우 각 체크포인트, 챕터별로 start 함수 동적 할당
@@ -168,10 +168,10 @@ public class FlowManager : Singleton<FlowManager> {
 		string CheckPointKey = Singleton<DataTable>.Instance.MainCheckPointKey.data;
 		List<ChapterData> CurChapterDatas = Singleton<FlowManager>.Instance._ChapterData[ChapterKey];
 
-		int getCurCheckPointIdx = getCheckPointIdx(CurChapterDatas, CheckPointKey);
+		int curCheckPointIdx = getCheckPointIdx(CurChapterDatas, CheckPointKey);
 
 		//현재 체크포인트 +1 id를 가진 데이터일 경우 체크포인트 갱신
-		int nextCheckPointIdx = getCurCheckPointIdx+1;
+		int nextCheckPointIdx = curCheckPointIdx+1;
 		if (nextCheckPointIdx < CurChapterDatas.Count)
 		{
 			//다른 스토리 진입 후 복귀시 중복 방지위해 들어오자마자 저장
@@ -505,8 +505,7 @@ public class FlowManager : Singleton<FlowManager> {
 		{
 			CheckPointKey = curChapterDatas[0].CheckPointKey;
 		}
-		int getCurCheckPointIdx = getCheckPointIdx(curChapterDatas, CheckPointKey);
-		return getCurCheckPointIdx;
+		return getCheckPointIdx(curChapterDatas, CheckPointKey);
 	}
 
 	//챕터 n체크포인트 n번째 인덱스 반환용
@@ -557,10 +556,10 @@ public class FlowManager : Singleton<FlowManager> {
 	{
 		ShopManager.CoupleLookMetaData coupleItem = Singleton<ShopManager>.Instance.coupleLookMetaData[bIdx];
 		int partnerIdx = Singleton<CharacterManager>.Instance.getChIdx(coupleItem.field.targetBIdx);
-		bool checkEquip = Singleton<CharacterManager>.Instance.isCharacterEquip(partnerIdx, coupleItem.item.ID); //  짝궁
-		bool checkEquip2 = Singleton<CharacterManager>.Instance.isCharacterEquip(0, coupleItem.item.ID);//  유저
+		bool isPartnerEquip = Singleton<CharacterManager>.Instance.isCharacterEquip(partnerIdx, coupleItem.item.ID); //  짝궁
+		bool isUserEquip = Singleton<CharacterManager>.Instance.isCharacterEquip(0, coupleItem.item.ID);//  유저
 
-		if (checkEquip == true && checkEquip2 == true)
+		if (isPartnerEquip == true && isUserEquip == true)
 		{
 			DialogueManager.setStory(FlowManager.STORYTYPE.SpDate, "sp_date_" + (coupleItem.field.targetBIdx + 1).ToString());
 			CoverManager.setCover(STORYTYPE.SpDate, bIdx + 1, SceneList.story);
@@ -605,13 +604,13 @@ public class FlowManager : Singleton<FlowManager> {
 		if(!Singleton<DataTable>.Instance.IsCompleteReview.data) {
 			string chapter = Singleton<DataTable>.Instance.MainChapterKey.data;
 			string checkPoint = Singleton<DataTable>.Instance.MainCheckPointKey.data;
-			bool default_Poi = chapter == "normalEp_3" && checkPoint == "0";
-			bool SeoulNo_1 = chapter == "normalEp_8" && checkPoint == "0";
+			bool isNormalEp3 = chapter == "normalEp_3" && checkPoint == "0";
+			bool isNormalEp8 = chapter == "normalEp_8" && checkPoint == "0";
 
-			if(default_Poi || SeoulNo_1) {
+			if(isNormalEp3 || isNormalEp8) {
 				int idx = 0;
-				if(default_Poi) idx = 0;
-				else if(SeoulNo_1) idx = 1;
+				if(isNormalEp3) idx = 0;
+				else if(isNormalEp8) idx = 1;
 					
 				MyroomManager.OnStart_singleUse += () => {
 					Singleton<MasterPopUpManager>.Instance.waitPopUp(Singleton<MasterPopUpManager>.Instance.setReviewPopup(idx));//리뷰팝업

@@ -10,7 +10,7 @@ public class Charisma : MonoBehaviour
 
 	public void setCharisma(int charisma)
 	{
-		int maxCharisma = 480;
+		int maxCharisma = int.Parse(ShopManager.maxCharisma);
 		float per = (float)charisma / (float)maxCharisma;
 		
 		if( progress != null )

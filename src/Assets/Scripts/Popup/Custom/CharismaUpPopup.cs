@@ -34,7 +34,7 @@ public class CharismaUpPopup : mLayer
         _increase = increase;
         messageLabel.text = string.Format("매력도가 {0} 상승했습니다.", _increase);
 
-        float totalValue = float.Parse("480");
+        float totalValue = float.Parse(ShopManager.maxCharisma);
         float earlyVG = (ShopManager.Instance.nowCharisma - _increase) / totalValue;
         float currVG = (ShopManager.Instance.nowCharisma) / totalValue;
 

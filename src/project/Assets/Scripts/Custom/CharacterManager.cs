@@ -63,13 +63,13 @@ public class CharacterManager : Singleton<CharacterManager>
         Init();
         if (isHasLookChar(target.chIdx) == true && itemID != string.Empty)
         {
-            if (Singleton<ShopManager>.Instance.getItemData(itemID).ItemType == 0)    // 사복 한벌 인 경우
+            if (Singleton<ShopManager>.Instance.getItemData(itemID).ItemType == (int)ShopManager.ITEMTYPE.gHanbok_set)    // 사복 한벌 인 경우
             {
                 ShopManager.GHanbokSetMetaData metaData = Singleton<ShopManager>.Instance.getGHanbokSetMetaData(itemID);
                 string[] partItemIDs = metaData.partItemIDs;
                 for (int idx = 0; idx < partItemIDs.Length; idx++) lookChange(target, partItemIDs[idx]);
             }
-            else if (Singleton<ShopManager>.Instance.getItemData(itemID).ItemType == 12)    // 사복 프리미엄 한벌 인 경우
+            else if (Singleton<ShopManager>.Instance.getItemData(itemID).ItemType == (int)ShopManager.ITEMTYPE.gHanbokPremium_set)    // 사복 프리미엄 한벌 인 경우
             {
                 ShopManager.GHanbokSetPremiumMetaData metaData = Singleton<ShopManager>.Instance.getGHanbokSetPremiumMetaData(itemID);
                 string[] partItemIDs = metaData.partItemIDs;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 19 and 20: resources from the asset bundles and the publisher's house ads (BC21ADLib).
+// Resources from the asset bundles and the publisher's house ads (BC21ADLib).
 public class AdsTests
 {
 	static string[] Scenes() { return BCSceneManager.Instance.SceneNames(); }

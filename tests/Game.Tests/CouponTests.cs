@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 and 15: coupons from the title, My Room's daily attendance and time events, against the server stand-in.
+// Coupons from the title, My Room's daily attendance and time events, against the server stand-in.
 // The stand-in keeps used codes for the whole test run, so each test uses codes of its own.
 public class CouponTests
 {
@@ -23,7 +23,7 @@ public class CouponTests
 	}
 
 	[Fact]
-	public void Job14_TitleCouponIsReformattedSentWithTheUserIdAndGivesItsGold()
+	public void TitleCouponIsReformattedSentWithTheUserIdAndGivesItsGold()
 	{
 		TestSetup.ToTitle();
 		string user = PlayerPrefs.GetString("BecomeUserID");
@@ -38,7 +38,7 @@ public class CouponTests
 	}
 
 	[Fact]
-	public void Job15_FirstMyRoomVisitGivesAttendanceThenTheTimeEventsRewards()
+	public void FirstMyRoomVisitGivesAttendanceThenTheTimeEventsRewards()
 	{
 		TestSetup.ToTitle();
 		MyroomManager.isPremiumPop = false;

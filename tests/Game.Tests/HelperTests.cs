@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 23: the animation and UI helpers under the stand-in engine, placed on objects as the prefabs place them.
+// The animation and UI helpers under the stand-in engine, placed on objects as the prefabs place them.
 public class HelperTests
 {
 	static GameObject Obj(params System.Type[] components)

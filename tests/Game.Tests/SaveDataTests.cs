@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 4: the save data through DataTable as the game uses it.
+// The save data through DataTable as the game uses it.
 public class SaveDataTests
 {
     static DataTable Restart()

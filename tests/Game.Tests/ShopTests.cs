@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-13, 17 and 22 from My Room reached from the title as a guest, then the rules they rest on.
+// The closet, the couple shop, purchases, free gold, the like check and the outfits, from My Room reached from the title as a guest, then the rules they rest on.
 public class ShopTests
 {
 	static DataTable Data { get { return DataTable.Instance; } }
@@ -41,7 +41,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Job10_ClosetBuysAPartAndASetForGoldWearsThemAndShowsCharismaAndShare()
+	public void ClosetBuysAPartAndASetForGoldWearsThemAndShowsCharismaAndShare()
 	{
 		ToMyRoom(1000);
 		int charisma = ShopManager.Instance.nowCharisma;
@@ -77,7 +77,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Job11_CoupleLookDressesTheGirlAndTheBoyRaisesHisLikeAndOffersTheSpecialDate()
+	public void CoupleLookDressesTheGirlAndTheBoyRaisesHisLikeAndOffersTheSpecialDate()
 	{
 		ToMyRoom(500);
 		GameHost.Click("coupleTab");
@@ -107,7 +107,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Job12_PurchasesAnswerUnpaidUntilTheStoreSucceedsThenGrantOnceAndWearThePremiumSet()
+	public void PurchasesAnswerUnpaidUntilTheStoreSucceedsThenGrantOnceAndWearThePremiumSet()
 	{
 		ToMyRoom(0);
 		GameHost.Click("premiumBtn");
@@ -139,7 +139,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Job13_VideoOfferwallAndSnsEventsGiveTheirGold()
+	public void VideoOfferwallAndSnsEventsGiveTheirGold()
 	{
 		ToMyRoom(0);
 		GameHost.Click("GoldBar.chargeBtnClick");
@@ -170,7 +170,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Job17_LikeCheckShowsEachBoysScoreAgainstHisEndingScore()
+	public void LikeCheckShowsEachBoysScoreAgainstHisEndingScore()
 	{
 		ToMyRoom(0);
 		Data.BoyLikeScores.addPoint(0, 50);
@@ -190,7 +190,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Job22_CharactersWearWhatTheEquipTablesHold()
+	public void CharactersWearWhatTheEquipTablesHold()
 	{
 		TestSetup.ToTitle();
 		Data.EquipTableHanbok[0, 1] = "100021";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2, 3, 21 and 23: the start, the login, the title screen, localisation and the animation/UI helpers.
+// The start, the login, the title screen, localisation and the animation/UI helpers.
 public class StartTests
 {
 	static string[] Scenes() { return BCSceneManager.Instance.SceneNames(); }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5-9, 16 and 18: the prologue, the main story, boy select and endings, his interview, dates, the album, the review.
+// The prologue, the main story, boy select and endings, his interview, dates, the album, the review.
 public class StoryTests
 {
 	static DataTable Data { get { return DataTable.Instance; } }
@@ -47,7 +47,7 @@ public class StoryTests
 	static string Line() { return Open<DialogueObject>().lineText.text; }
 
 	[Fact]
-	public void Job5_PrologueAsksTheNamePlaysItsCutsAndStoriesAndArrivesInMyRoom()
+	public void PrologueAsksTheNamePlaysItsCutsAndStoriesAndArrivesInMyRoom()
 	{
 		Title();
 		Click("MainManager.StartBtnClick");
@@ -75,7 +75,7 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void Job6_MainStoryPlaysChapterAfterChapterAndQueuesTheMyRoomPopups()
+	public void MainStoryPlaysChapterAfterChapterAndQueuesTheMyRoomPopups()
 	{
 		MyRoom();
 		Click("goBtn");
@@ -111,7 +111,7 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void Job7_BoySelectPlaysThePickedBoysStory_TheEndingOnlyForBoysAtTheirScore()
+	public void BoySelectPlaysThePickedBoysStory_TheEndingOnlyForBoysAtTheirScore()
 	{
 		MyRoom("specialEp_1");
 		Click("goBtn");
@@ -146,7 +146,7 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void Job8_HisInterviewPlaysTheChosenOneAndMovesTheFlowOn()
+	public void HisInterviewPlaysTheChosenOneAndMovesTheFlowOn()
 	{
 		MyRoom("normalEp_3", "1");
 		Click("goBtn");
@@ -164,7 +164,7 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void Job9_DatesAddLikeTheFirstTime_SpecialDateNeedsTheCoupleOutfit()
+	public void DatesAddLikeTheFirstTime_SpecialDateNeedsTheCoupleOutfit()
 	{
 		MyRoom("normalEp_3", "1");
 		Click("goBtn");
@@ -207,7 +207,7 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void Job16_AlbumShowsProfilesAndUnlockedIllustrations_SharesOnce_ReplaysEndingAndSecretInterview()
+	public void AlbumShowsProfilesAndUnlockedIllustrations_SharesOnce_ReplaysEndingAndSecretInterview()
 	{
 		Title();
 		Data.UnlockIllustList.addItem("illust_nm_1");
@@ -258,7 +258,7 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void Job18_ReviewPopupAsksOnceAndItsButtonSavesIt()
+	public void ReviewPopupAsksOnceAndItsButtonSavesIt()
 	{
 		MyRoom("normalEp_1", "1");
 		Click("goBtn");
